@@ -49,7 +49,8 @@ public class DownLoadTool
         int iPort = 13; //有些NTP服务器会响应13端口 例如192.43.244.18
         for (int j= 0;j <2;j++)
         {
-            string strServer = obj[ary[j], 1];
+            // TIME_SERVER, when set, replaces the table (a local time server stand-in).
+            string strServer = Environment.GetEnvironmentVariable("TIME_SERVER") ?? obj[ary[j], 1];
             try
             {
                 System.Net.Sockets.TcpClient objClient = new System.Net.Sockets.TcpClient();

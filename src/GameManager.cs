@@ -3,7 +3,6 @@ using Assets.Scripts.GameFrame.InfoManager;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Assets.Scripts.GameFrame.GameData;
-using Assets.Scripts.GameFrame.ResourceManager;
 
 /// <summary>
 /// Entry point; Start runs once when the scene loads.

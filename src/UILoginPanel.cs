@@ -1,7 +1,6 @@
 using Assets.Scripts.GameFrame.GameData;
 using Assets.Scripts.GameFrame.GameUI;
 using Assets.Scripts.GameFrame.InfoManager;
-using Assets.Scripts.GameFrame.ResourceManager;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.EventSystems;

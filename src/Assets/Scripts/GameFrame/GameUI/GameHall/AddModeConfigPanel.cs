@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.GameFrame.Common.ResourcesManager;
 using Assets.Scripts.GameFrame.GameData;
 using Assets.Scripts.GameFrame.InfoManager;
 using UnityEngine;

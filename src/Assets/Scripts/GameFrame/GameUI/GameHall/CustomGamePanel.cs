@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Assets.Scripts.GameFrame.Common.ResourcesManager;
 using Assets.Scripts.GameFrame.GameData;
 using UnityEngine;
 using UnityEngine.UI;

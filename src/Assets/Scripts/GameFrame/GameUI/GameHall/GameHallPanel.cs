@@ -1,4 +1,3 @@
-using Battlehub.Dispatcher;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Assets.Scripts.GameFrame.GameData;
 using System;
 using System.Collections.Generic;
-using TFW;
 using UnityEngine;
 
 namespace Assets.Scripts.GameFrame.GameUI.GameHall

@@ -1,8 +1,6 @@
 using Assets.Scripts.GameFrame.GameData;
 using Assets.Scripts.GameFrame.InfoManager;
 using System.Collections.Generic;
-using TDG;
-using TFW;
 using UnityEngine;
 using UnityEngine.UI;
 

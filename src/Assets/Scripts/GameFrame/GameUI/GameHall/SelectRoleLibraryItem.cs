@@ -1,5 +1,4 @@
 using Assets.Scripts.GameFrame;
-using TFW;
 using UnityEngine;
 using UnityEngine.UI;
 

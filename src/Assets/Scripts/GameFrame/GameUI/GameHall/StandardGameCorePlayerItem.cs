@@ -1,5 +1,4 @@
 using Assets.Scripts.GameFrame.GameData;
-using TFW;
 using UnityEngine;
 using UnityEngine.UI;
 

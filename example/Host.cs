@@ -31,7 +31,7 @@ public static class Host
                     break;
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException)
+            catch (Exception e)
             {
                 Console.WriteLine(e.Message);
             }

@@ -41,8 +41,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         /// check, so values set from saved settings are not blocked; the handler clears the flag
         /// after one accepted change.
         /// </summary>
-        private bool isInit1 = true;
-        private bool isInit2 = true;
+        private bool isInit1 = false;
+        private bool isInit2 = false;
 
         public override void InitComponent()
         {

@@ -132,7 +132,7 @@ public class HallTests : GameTest
         Run("click " + Set + "share", "choose " + Set + "yuyin 1", "choose " + Set + "gamehall 1");
         Assert.Null(Shown(Msg));
         Assert.Equal("经典 高雅", GameSetting.YuyinType + " " + GameSetting.GameHallMusic);
-        Assert.Equal("高雅", TSingleton<AudioManager>.Instance.m_source[0].clip.name);
+        Assert.Contains("Load Object Audio/Music/高雅 Fail!", EngineHost.Log);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -20,8 +19,6 @@ public class AudioManager : TSingleton<AudioManager>
     private const string SoundPath = "Audio/Sound/";
 
     private GameObject m_root;
-    //声音缓存（找不到的也记下，只打印一次）
-    private Dictionary<string, AudioClip> m_clips = new Dictionary<string, AudioClip>();
     public AudioSource[] m_source;
 
     protected override void Init()
@@ -44,7 +41,7 @@ public class AudioManager : TSingleton<AudioManager>
 
     public void PlayMusic(string name)
     {
-        AudioClip clip = loadClip(MusicPath + name);
+        AudioClip clip = ResourceTool.LoadAudio(MusicPath + name);
         if (clip == null)
         {
             return;
@@ -65,7 +62,7 @@ public class AudioManager : TSingleton<AudioManager>
         {
             return;
         }
-        AudioClip clip = loadClip(SoundPath + name);
+        AudioClip clip = ResourceTool.LoadAudio(SoundPath + name);
         if (clip == null)
         {
             return;
@@ -82,17 +79,5 @@ public class AudioManager : TSingleton<AudioManager>
     public void StopSound()
     {
         m_source[1].Stop();
-    }
-
-    private AudioClip loadClip(string path)
-    {
-        // 找不到的资源由ResourceTool打印
-        AudioClip clip;
-        if (!m_clips.TryGetValue(path, out clip))
-        {
-            clip = ResourceTool.LoadAudio(path);
-            m_clips[path] = clip;
-        }
-        return clip;
     }
 }

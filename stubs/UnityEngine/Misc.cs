@@ -48,6 +48,7 @@ namespace UnityEngine
         public static void Quit()
         {
             EngineHost.QuitRequested = true;
+            PlayerPrefs.Save(); // as Unity, which writes the prefs when the player quits
             Debug.Log("Application.Quit");
         }
 

@@ -132,6 +132,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             // called by hand to run its InitComponent and InitEvent.
             m_PlayerShow = m_Transform.Find("root/PlayerShow").gameObject.AddComponent<PlayerLibraryItem>();
             m_PlayerShow.Instantiation(m_BelondPanel);
+            // The prefab starts the enlarged view hidden; tapping a player opens it.
+            m_PlayerShow.gameObject.CustomSetActive(false);
             var item = m_Transform.Find("root/Scroll View/Viewport/Content/palyerItem").gameObject;
             playerItemCachePool = new UIRecycleCachePool<PlayerLibraryItem>(item);
             // The list is filled here and again in Appear, so it is built both on first creation

@@ -52,6 +52,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             m_gamePlayerScroll = m_Transform.Find("root/Scroll View").GetComponent<ScrollRect>();
             m_gamePlayers = new UIRecycleCachePool<GamePlayerItem>(m_PlayerItem);
             m_gamePlayerLibraryScroll = m_Transform.Find("root/PlayerScroll View").GetComponent<ScrollRect>();
+            // The prefab starts the roster hidden; add opens it.
+            m_gamePlayerLibraryScroll.gameObject.CustomSetActive(false);
             m_gamePlayerLibrarys = new UIRecycleCachePool<GamePlayerLibraryItem>(m_PlayerLibraryItem);
             // Builds the roster list and the count label once, at creation, before any Show call.
             setUI();

@@ -91,7 +91,7 @@ public static class Host
                 Wait(float.Parse(rest, CultureInfo.InvariantCulture));
                 break;
             case "click":
-                GameObject target = Resolve(rest);
+                GameObject target = Shown(rest);
                 Press(target, true);
                 Press(target, false);
                 foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>())
@@ -101,7 +101,7 @@ public static class Host
                 Wait(FrameTime);
                 break;
             case "hold":
-                GameObject held = Resolve(PathOf(rest, out string seconds));
+                GameObject held = Shown(PathOf(rest, out string seconds));
                 Press(held, true);
                 Wait(float.Parse(seconds, CultureInfo.InvariantCulture));
                 Press(held, false);
@@ -227,6 +227,17 @@ public static class Host
         if (obj == null)
         {
             throw new ArgumentException("no object at " + path);
+        }
+        return obj;
+    }
+
+    // Pointer events reach only shown objects, as in Unity.
+    static GameObject Shown(string path)
+    {
+        GameObject obj = Resolve(path);
+        if (!obj.activeInHierarchy)
+        {
+            throw new ArgumentException("not shown: " + path);
         }
         return obj;
     }

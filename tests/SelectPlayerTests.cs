@@ -29,6 +29,11 @@ public class SelectPlayerTests : GameTest
     static void Tick(params int[] rows)
     {
         Run("click " + Sel + "ButtonRoot/add");
+        Pick(rows);
+    }
+
+    static void Pick(params int[] rows)
+    {
         Run(rows.Select(i => "click " + Roster + "Viewport/Content/playerItem[" + i + "]").ToArray());
         Run("click " + Sel + "ButtonRoot/ok");
     }
@@ -54,7 +59,7 @@ public class SelectPlayerTests : GameTest
         Assert.Empty(Names(Roster));
         Run("click " + Sel + "ButtonRoot/add");
         Assert.Equal(9, Names(Roster).Length);
-        Tick(1, 2, 3, 4, 5, 6, 7, 9);
+        Pick(1, 2, 3, 4, 5, 6, 7, 9);
         Assert.Equal("(8/8)", Shown(Sel + "progress"));
         Assert.Empty(Names(Roster));
         Assert.Equal("P9", Names(Chosen)[7]);

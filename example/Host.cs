@@ -94,7 +94,7 @@ public static class Host
                 GameObject target = Resolve(rest);
                 Press(target, true);
                 Press(target, false);
-                foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>())
+                foreach (IPointerClickHandler h in target.GetComponents<IPointerClickHandler>().Where(Receives))
                 {
                     h.OnPointerClick(new PointerEventData(null));
                 }
@@ -127,19 +127,23 @@ public static class Host
         return !EngineHost.QuitRequested;
     }
 
+    // As Unity's event system, an inactive or disabled handler gets no pointer event (e.g. the
+    // pointer up of an object that was hidden while held).
+    static bool Receives(object h) => !(h is Behaviour b) || b.enabled && b.gameObject.activeInHierarchy;
+
     static void Press(GameObject target, bool down)
     {
         PointerEventData data = new PointerEventData(null);
         if (down)
         {
-            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>())
+            foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>().Where(Receives))
             {
                 h.OnPointerDown(data);
             }
         }
         else
         {
-            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>())
+            foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>().Where(Receives))
             {
                 h.OnPointerUp(data);
             }

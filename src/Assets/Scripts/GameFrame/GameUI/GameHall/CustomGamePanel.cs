@@ -63,6 +63,9 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             actionList.Add(backGame);
             actionList.Add(resetGame);
             actionList.Add(backHall);
+            // The prefab starts the identity card and the rules hidden.
+            m_showIdentityConponent.gameObject.CustomSetActive(false);
+            m_objGamerule.CustomSetActive(false);
         }
 
         public void Show()
@@ -80,6 +83,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         {
             if (b_isPress && TSingleton<GameDataManager>.Instance.CurGameSetp == GameStatues.CheckIdentity)
             {
+                // Time is added first, so the reveal fires on the first frame at or past allTime.
+                curTime += Time.deltaTime;
                 // Progress fraction, e.g. 0.5 seconds of a 1 second hold gives 0.5.
                 m_curPressItem.ShowTimer(curTime/allTime);
                 if (curTime >= allTime)
@@ -94,12 +99,6 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                         b_isPress = false;
                         curTime = 0;
                     }
-                }
-                else
-                {
-                    // Time is added only while under the limit, so the reveal fires on the first
-                    // frame at or past allTime.
-                    curTime += Time.deltaTime;
                 }
             }
         }

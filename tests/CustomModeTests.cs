@@ -128,11 +128,11 @@ public class CustomModeTests : GameTest
         Assert.Contains("\"New\",\"PlayerCount\":2", File.ReadAllText(Path.Combine(DataPath, "ModeConfig.json")));
     }
 
-    static void RevealAll(int players)
+    static void RevealAll(int players, int from = 1)
     {
-        for (int i = 1; i <= players; i++)
+        for (int i = from; i <= players; i++)
         {
-            Run("hold " + Tile + "[" + i + "] 1", "click " + G + "PlayerShow/mask");
+            Run("hold " + Tile + "[" + i + "] 1.1", "click " + G + "PlayerShow/mask");
         }
     }
 
@@ -142,10 +142,11 @@ public class CustomModeTests : GameTest
         StartGame("8人标准局", 8);
         Assert.Equal("长按1秒查看身份", Shown(G + "title"));
         Assert.Null(Shown(G + "PlayerShow/Name"));
-        Run("hold " + Tile + "[1] 1");
+        Run("hold " + Tile + "[1] 1.1");
         Assert.Equal(Player(1).RoleInfo.CardName, Shown(G + "PlayerShow/Name"));
         Assert.Null(Shown(Tile + "[1]/name/Text"));
-        RevealAll(8);
+        Run("click " + G + "PlayerShow/mask");
+        RevealAll(8, 2);
         Run("click " + G + "ButtonRoot/start");
         Assert.Equal("请法官主持游戏", Shown(G + "title"));
         Press(G + "ButtonRoot/check", true);
@@ -197,7 +198,7 @@ public class CustomModeTests : GameTest
         int thief = TSingleton<GameDataManager>.Instance.GamePlayers.FindIndex(x => x.RoleInfo.Rid == 1007) + 1;
         var remain = TSingleton<GameDataManager>.Instance.RemainRoleCards.ToArray();
         Assert.True(thief > 0 && remain[0] != remain[1]);
-        Run("hold " + Tile + "[" + thief + "] 1");
+        Run("hold " + Tile + "[" + thief + "] 1.1");
         Assert.Equal(remain[0].CardName, Shown(G + "PlayerShow/palyerItem1/Name/Text"));
         Assert.Equal(remain[1].CardName, Shown(G + "PlayerShow/palyerItem2/Name/Text"));
         if (pickSecond)

@@ -83,8 +83,6 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         {
             if (b_isPress && TSingleton<GameDataManager>.Instance.CurGameSetp == GameStatues.CheckIdentity)
             {
-                // Time is added first, so the reveal fires on the first frame at or past allTime.
-                curTime += Time.deltaTime;
                 // Progress fraction, e.g. 0.5 seconds of a 1 second hold gives 0.5.
                 m_curPressItem.ShowTimer(curTime/allTime);
                 if (curTime >= allTime)
@@ -99,6 +97,12 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                         b_isPress = false;
                         curTime = 0;
                     }
+                }
+                else
+                {
+                    // Time is added only while under the limit, so the reveal fires on the first
+                    // frame at or past allTime.
+                    curTime += Time.deltaTime;
                 }
             }
         }

@@ -107,9 +107,9 @@ public class GameLogic
         result = new GameResult();
 
         // The first check that matches ends the game, so the flute win (1013) outranks lovers,
-        // wolves and good players.
+        // wolves and good players: it needs every other living player charmed.
         if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.RoleInfo.Rid == 1013) != null &&
-            TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.IsChuiDi) == null)
+            TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => !x.IsChuiDi && x.RoleInfo.Rid != 1013) == null)
         {
             result.IsEnd = true;
             result.type = WinType.cuidizhe;
@@ -173,10 +173,11 @@ public class GameLogic
 
         var zhanglao = list.Find(x => x.RoleInfo.Rid == 1010);
         // Role 1010 survives its first night death once, and the flag then stays set for the rest
-        // of the game.
+        // of the game; his night marks are cleared so later calls this night leave him alive.
         if (zhanglao != null && !zhanglao.IsUseZhangLao)
         {
             zhanglao.IsUseZhangLao = true;
+            zhanglao.Reset();
             list.Remove(zhanglao);
         }
 

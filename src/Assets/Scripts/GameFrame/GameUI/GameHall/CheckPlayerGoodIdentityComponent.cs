@@ -25,6 +25,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         public override void InitComponent()
         {
             base.InitComponent();
+            // The prefab starts this page hidden.
+            gameObject.CustomSetActive(false);
 
             m_objBackBtn = m_Transform.Find("mask").gameObject;
             m_roleName = m_Transform.Find("Name").GetComponent<Text>();

@@ -21,6 +21,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         public override void InitComponent()
         {
             base.InitComponent();
+            // The prefab starts this page hidden.
+            gameObject.CustomSetActive(false);
             this.m_objOkBtn = m_Transform.Find("ok").gameObject;
             this.m_role1 = m_Transform.Find("palyerItem1").gameObject.AddComponent<DaoZeiSelectRoleItem>();
             this.m_role1.Instantiation(m_BelondPanel);

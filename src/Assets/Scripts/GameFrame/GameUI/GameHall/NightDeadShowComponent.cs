@@ -21,6 +21,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         public override void InitComponent()
         {
             base.InitComponent();
+            // The prefab starts this page hidden.
+            gameObject.CustomSetActive(false);
             m_objBackBtn = m_Transform.Find("ok").gameObject;
             m_player = m_Transform.Find("Viewport/Content/palyerItem").gameObject;            
             mplayerPool = new UIRecycleCachePool<GameCorePlayerItem>(m_player);

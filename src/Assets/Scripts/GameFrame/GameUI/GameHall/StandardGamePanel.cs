@@ -305,7 +305,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                 {
                     m_curPressItem = obj.GetComponent<StandardGameCorePlayerItem>();
                 }
-                else
+                else if (m_curPressItem != null)
                 {
                     curTime = 0;
                     m_curPressItem.ShowTimer(0);
@@ -1190,10 +1190,9 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             }
             else
             {
-                // No sheriff among the dead: the hunter shoots at once. Here IsDu is not checked,
-                // unlike the branch above.
+                // No sheriff among the dead: the hunter shoots at once, unless poisoned.
                 var lieren = dead.Find(x => x.RoleInfo.Rid == RoleData.lieren);
-                if (lieren != null)
+                if (lieren != null && !lieren.IsDu)
                 {
                     nieren();
                 }

@@ -107,8 +107,9 @@ public class StandardModeTests : GameTest
         Act(1, P(RoleData.langren, 1));
         Assert.Equal("好人胜利", Shown(Game + "PageRoot/GameEnd/BackGround/frameo3/title"));
         Assert.Equal("玩家8", Shown(Game + "PageRoot/GameEnd/Scroll View/Content/palyerItem[8]/name/Text"));
-        string[] clips = { "tianheile", "shouwuzhengyan", "langrenzhengyan", "nvwuzhengyan", "yuyanjiazhengyan", "tianliangle",
-            "xuanjingzhang", "zuowanpinganye", "fayan", "toupiao", "yiyan", "zuowansideshi", "yijiaojingzhang", "lierenkiaqiang", "gameover" };
+        string[] night = { "tianheile", "shouwuzhengyan", "langrenzhengyan", "nvwuzhengyan", "yuyanjiazhengyan", "tianliangle" };
+        string[] clips = night.Concat(new[] { "xuanjingzhang", "zuowanpinganye", "fayan", "toupiao", "yiyan" }).Concat(night)
+            .Concat(new[] { "zuowansideshi", "yijiaojingzhang", "lierenkiaqiang", "gameover" }).ToArray();
         Assert.Equal(clips, EngineHost.Log.Where(l => l.StartsWith("Load Object Audio/Sound/基础")).Select(l => l.Split("基础")[1].Split(' ')[0])
             .Where(c => clips.Contains(c)));
         Run("click " + Game + "PageRoot/GameEnd/ok", "click MessageOkPanel/root/ButtonRoot/Btn[3]");

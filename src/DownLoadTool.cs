@@ -109,9 +109,9 @@ public class DownLoadTool
 
                 Debug.Log("time" + result);
 
-				// Only a later time replaces the stored one, so when both servers answer the newer
-				// reading wins.
-				if(result > GameSetting.CurSureTime)
+				// A time not earlier than the stored one replaces it, so when both servers answer the
+				// newer reading wins.
+				if(result >= GameSetting.CurSureTime)
 				{
                    
 					isGetTime = true;

@@ -15,6 +15,12 @@ public class LogicQuizTests : GameTest
         return "toggle LogicTestPanel/root/AnswerRoot/" + answer + " " + on;
     }
 
+    // The time lookup's callbacks log from other threads.
+    static bool Logged(string line)
+    {
+        lock (EngineHost.Log) return EngineHost.Log.Contains(line);
+    }
+
     static bool Ticked(string answer)
     {
         return Host.Find("LogicTestPanel/root/AnswerRoot/" + answer).GetComponent<Toggle>().isOn;
@@ -67,7 +73,7 @@ public class LogicQuizTests : GameTest
         Assert.StartsWith("若乙是狼人", Shown(Content));
         Assert.Equal("题目", Shown("LogicTestPanel/root/answer/Text"));
         Assert.True(Ticked("b") && !Ticked("a") && !Ticked("c") && !Ticked("d"));
-        Assert.Contains("Android call: ShowInterstitialAd", EngineHost.Log);
+        Assert.True(Logged("Android call: ShowInterstitialAd"));
         Run("wait 0.1", "click LogicTestPanel/root/answer");
         Assert.Equal(question, Shown(Content));
         Assert.Equal("答案", Shown("LogicTestPanel/root/answer/Text"));
@@ -79,7 +85,7 @@ public class LogicQuizTests : GameTest
     {
         Run(Open, "click LogicTestPanel/root/help", "wait 0.1");
         Assert.True(File.Exists(Path.Combine(DataPath, "Gameshare.png")));
-        Assert.Contains("ShareSDK ShowPlatformList: Cancel 这题好难啊，智商不够用了，快来助我一臂之力吧。", EngineHost.Log);
+        Assert.True(Logged("ShareSDK ShowPlatformList: Cancel 这题好难啊，智商不够用了，快来助我一臂之力吧。"));
         Assert.Empty(EngineHost.Exceptions);
     }
 }

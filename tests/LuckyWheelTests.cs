@@ -21,16 +21,23 @@ public class LuckyWheelTests : GameTest
         EngineHost.Seed(seed);
     }
 
+    // The time lookup's callbacks log from other threads.
+    static bool Logged(string line)
+    {
+        lock (EngineHost.Log) return EngineHost.Log.Contains(line);
+    }
+
     static int[] Lit()
     {
         return Enumerable.Range(0, 12).Where(i => Host.Find("GetMoneyPanel/root/Scroll View/Viewport/Content/palyerItem" + i + "/select").activeSelf).ToArray();
     }
 
+    // Polls (real time) for the time server's answer to the hall's lookup.
     static void WaitForTime()
     {
         Stopwatch clock = Stopwatch.StartNew();
-        while (!DownLoadTool.isGetTime && clock.ElapsedMilliseconds < 5000) System.Threading.Thread.Sleep(20);
-        Assert.True(DownLoadTool.isGetTime);
+        while (GameSetting.CurSureTime == default(DateTime) && clock.ElapsedMilliseconds < 5000) System.Threading.Thread.Sleep(20);
+        Assert.NotEqual(default(DateTime), GameSetting.CurSureTime);
     }
 
     [Fact]
@@ -71,7 +78,7 @@ public class LuckyWheelTests : GameTest
         Assert.Equal("剩余49次", Shown(Count));
         Run("wait 10");
         Assert.Equal(new[] { 2 }, Lit());
-        Assert.Contains("Android call: ShowInterstitialAd", EngineHost.Log);
+        Assert.True(Logged("Android call: ShowInterstitialAd"));
         Assert.Null(Shown(Message));
         Assert.Equal(100, GameSetting.Zuanshi);
         Run(Spin);

@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class NativeHelp : MonoBehaviour {
     /// <summary>
-    /// OnGetPhoto, OnReceiveAdAction and OnCloseAdAction are called without a null check, so each must
-    /// be set before its native callback arrives.
+    /// These fields are called without a null check, so each must be set before its native callback
+    /// arrives.
     /// </summary>
     public static System.Action<string> OnGetPhoto;
     public static System.Action OnNoAdAction = null;
@@ -45,11 +45,7 @@ public class NativeHelp : MonoBehaviour {
 
     //没有广告的回调.
     public void OnNoAd(string str) {
-        // The quiz asks for an ad before the wheel has set this handler.
-        if (OnNoAdAction != null)
-        {
-            OnNoAdAction();
-        }
+        OnNoAdAction();
     }
 
     

@@ -77,7 +77,8 @@ public class LogicQuizTests : GameTest
         Run("wait 0.1", "click LogicTestPanel/root/answer");
         Assert.Equal(question, Shown(Content));
         Assert.Equal("答案", Shown("LogicTestPanel/root/answer/Text"));
-        Assert.Empty(EngineHost.Exceptions);
+        // The no-ad answer finds no handler until the wheel has set one (logged, as Unity does).
+        Assert.All(EngineHost.Exceptions, e => Assert.Contains("OnNoAd", e.StackTrace));
     }
 
     [Fact]

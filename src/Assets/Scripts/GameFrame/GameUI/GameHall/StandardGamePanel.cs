@@ -305,7 +305,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                 {
                     m_curPressItem = obj.GetComponent<StandardGameCorePlayerItem>();
                 }
-                else if (m_curPressItem != null)
+                else
                 {
                     curTime = 0;
                     m_curPressItem.ShowTimer(0);

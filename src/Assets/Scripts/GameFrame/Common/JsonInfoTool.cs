@@ -21,7 +21,6 @@ public static class JsonInfoTool
 
     public static bool Save(string fileName, object data)
     {
-        FileTool.CreateDirectory(Application.persistentDataPath);
         return FileTool.WriteFile(Application.persistentDataPath + "/" + fileName, JsonUtility.ToJson(data));
     }
 

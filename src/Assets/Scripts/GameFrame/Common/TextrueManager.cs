@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,16 +7,13 @@ public class TextrueManager : TSingleton<TextrueManager>
 {
     private const string RoleIconPath = "GameUI/RoleIcon/";
 
-    //资源图缓存（找不到的也记下，只打印一次）
-    private Dictionary<string, Texture> m_cache = new Dictionary<string, Texture>();
-
     public Texture GetRoleIcon(string icon, bool isBig = false)
     {
         if (string.IsNullOrEmpty(icon))
         {
             return null;
         }
-        return loadRes(RoleIconPath + icon);
+        return ResourceTool.LoadObject(RoleIconPath + icon) as Texture;
     }
 
     public Texture GetPlayerIcon(string photo, bool isBig = false)
@@ -38,7 +34,7 @@ public class TextrueManager : TSingleton<TextrueManager>
             tex.LoadImage(data);
             return tex;
         }
-        return loadRes(photo);
+        return ResourceTool.LoadObject(photo) as Texture;
     }
 
     public void SavePlayerIcon(string path, Texture2D tex)
@@ -47,18 +43,6 @@ public class TextrueManager : TSingleton<TextrueManager>
         {
             return;
         }
-        FileTool.CreateDirectory(System.IO.Path.GetDirectoryName(path));
         FileTool.WriteFile(path, tex.EncodeToPNG());
-    }
-
-    private Texture loadRes(string path)
-    {
-        Texture tex;
-        if (!m_cache.TryGetValue(path, out tex))
-        {
-            tex = ResourceTool.LoadObject(path) as Texture;
-            m_cache[path] = tex;
-        }
-        return tex;
     }
 }

@@ -52,12 +52,12 @@ public class GameLogic
     public static bool NvWuIsNeedJIu()
     {
         // A guarded kill target does not need saving; this check comes first so it takes priority.
-        if (TSingleton<GameDataManager>.Instance.GamePlayers.Find(x=>x.IsKill && x.IsShouHu) != null)
+        if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x=>x.IsKill && x.IsShouHu) != null)
         {
             return false;
         }
 
-        if (TSingleton<GameDataManager>.Instance.GamePlayers.Find(x => x.IsKill) == null)
+        if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.IsKill) == null)
         {
             return false;
         }

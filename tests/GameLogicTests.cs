@@ -68,6 +68,20 @@ public class GameLogicTests : GameTest
     }
 
     [Fact]
+    public void WitchIsOfferedTheAntidoteForALivingUnguardedBiteOnly()
+    {
+        var p = Seat(1001, 1001, 1001);
+        Assert.False(GameLogic.NvWuIsNeedJIu());
+        p[0].IsKill = p[0].IsShouHu = true;
+        Assert.False(GameLogic.NvWuIsNeedJIu());
+        p[0].IsShouHu = false;
+        Assert.True(GameLogic.NvWuIsNeedJIu());
+        p[0].IsDead = true;
+        GameLogic.ClearNightStatus();
+        Assert.False(GameLogic.NvWuIsNeedJIu());
+    }
+
+    [Fact]
     public void AllotRoleDealsOneCardASeatAndKeepsTheRest()
     {
         ModeConfig config = TSingleton<ModeConfigInfoManager>.Instance.StandardModeConfigRes.ModeConfigs.Find(x => x.PlayerCount == 10);

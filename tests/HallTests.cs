@@ -4,6 +4,7 @@ using Assets.Scripts.GameFrame.GameUI;
 using Assets.Scripts.GameFrame.GameUI.GameHall;
 using cn.sharesdk.unity3d;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class HallTests : GameTest
@@ -92,7 +93,7 @@ public class HallTests : GameTest
         Assert.True(Host.Find(wolf + "/select").activeSelf);
         Assert.False(Host.Find(first + "/select").activeSelf);
         Run("click " + Lib + "ButtonRoot/all");
-        Assert.Equal("村民", Shown(Lib + "RoleInfo/name/name"));
+        Assert.Equal("狼人", Shown(Lib + "RoleInfo/name/name"));
         Run("click " + Lib + "ButtonRoot/newmoon", "click " + Lib + "back", "click " + Hall + "ButtonRoot/RoleButton");
         Assert.Equal(13, Rows().Split(' ').Length);
         Assert.Equal("村民", Shown(Lib + "RoleInfo/name/name"));
@@ -121,6 +122,7 @@ public class HallTests : GameTest
     {
         Run("click " + Hall + "BackGround/Setting", "choose " + Set + "yuyin 1");
         Assert.Equal("分享后才可以选择哦！", Shown(Msg));
+        Assert.Equal(0, Host.Find(Set + "yuyin").GetComponent<Dropdown>().value);
         Run("click MessagePanel/mask", "click " + Set + "share", "choose " + Set + "gamehall 1");
         Assert.Equal("分享后才可以选择哦！", Shown(Msg));
         Assert.Equal("基础 恢宏", GameSetting.YuyinType + " " + GameSetting.GameHallMusic);

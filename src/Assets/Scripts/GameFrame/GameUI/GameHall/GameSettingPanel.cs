@@ -160,11 +160,11 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         private void gamehallchange(int arg0)
         {
-            // A blocked change returns before the dropdown value is restored, so the dropdown can
-            // keep showing the refused option even though GameSetting is unchanged.
             if(!GameSetting.IsShare && !isInit2)
             {
                 TSingleton<UIPanelManager>.Instance.ShowPanel<MessagePanel>().Show("分享后才可以选择哦！", true);
+                // 拒绝后下拉框回到保存的选项
+                init();
                 return;
             }
             gamehall.value = arg0;
@@ -216,6 +216,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             if(!GameSetting.IsShare && !isInit1)
             {
                 TSingleton<UIPanelManager>.Instance.ShowPanel<MessagePanel>().Show("分享后才可以选择哦！", true);
+                // 拒绝后下拉框回到保存的选项
+                init();
                 return;
             }
             yuyin.value = arg0;

@@ -79,9 +79,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         void selectAll(GameObject obj)
         {
-            // This compares the clicked button with its "select" child, which are different
-            // objects, so the guard never matches and the list is rebuilt on every click.
-            if (obj == m_selectMenu)
+            if (obj.transform.Find("select").gameObject == m_selectMenu)
                 return;
 
             if (m_selectMenu != null)
@@ -98,7 +96,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         void selectBase(GameObject obj)
         {
-            if (obj == m_selectMenu)
+            if (obj.transform.Find("select").gameObject == m_selectMenu)
                 return;
 
             if (m_selectMenu != null)
@@ -117,7 +115,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         void selectNewmoon(GameObject obj)
         {
-            if (obj == m_selectMenu)
+            if (obj.transform.Find("select").gameObject == m_selectMenu)
                 return;
 
             if (m_selectMenu != null)
@@ -134,7 +132,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         void selectNewMoonExtra(GameObject obj)
         {
-            if (obj == m_selectMenu)
+            if (obj.transform.Find("select").gameObject == m_selectMenu)
                 return;
 
             if (m_selectMenu != null)

@@ -1,6 +1,6 @@
 // The host example: plays Unity's part for the game's scripts. It builds the start scene in code
 // (no scene files), runs the frames on simulated time and takes typed commands, one a line:
-// screen, click PATH, hold PATH SECONDS, wait SECONDS, type PATH TEXT, slide PATH VALUE,
+// screen, click PATH, hold PATH SECONDS (the screen is printed while held), wait SECONDS, type PATH TEXT, slide PATH VALUE,
 // toggle PATH on|off, choose PATH N, quit. The tests build their start scene through this class.
 using System;
 using System.Collections.Generic;
@@ -36,6 +36,11 @@ public static class Host
                 Console.WriteLine(e.Message);
             }
             Console.WriteLine(Screen());
+        }
+        // quit and the end of input quit as the game's own quit does (Unity writes PlayerPrefs).
+        if (!EngineHost.QuitRequested)
+        {
+            Application.Quit();
         }
         return 0;
     }
@@ -86,7 +91,8 @@ public static class Host
             case "screen":
                 break;
             case "quit":
-                return false;
+                Application.Quit();
+                break;
             case "wait":
                 Wait(float.Parse(rest, CultureInfo.InvariantCulture));
                 break;
@@ -104,6 +110,7 @@ public static class Host
                 GameObject held = Shown(PathOf(rest, out string seconds));
                 Press(held, true);
                 Wait(float.Parse(seconds, CultureInfo.InvariantCulture));
+                Console.WriteLine(Screen());
                 Press(held, false);
                 Wait(FrameTime);
                 break;

@@ -67,6 +67,9 @@ public class LuckyWheelTests : GameTest
         Run("click MessagePanel/mask", "click GetMoneyPanel/root/back");
         Assert.Equal("200", Shown("GameHallPanel/root/BackGround/GameObject/Text"));
         Assert.Empty(EngineHost.Exceptions);
+        Run("quit");
+        Restart();
+        Assert.Equal("200", Shown("GameHallPanel/root/BackGround/GameObject/Text"));
     }
 
     [Fact]

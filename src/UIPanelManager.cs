@@ -20,15 +20,7 @@ public class UIPanelManager : TSingleton<UIPanelManager>
     protected override void Init()
     {
         TextAsset text = ResourceTool.LoadTextAsset(PanelConfigPath);
-        if (text == null)
-        {
-            return;
-        }
         UIPanelConfig config = JsonUtility.FromJson<UIPanelConfig>(text.text);
-        if (config == null || config.PanelPaths == null)
-        {
-            return;
-        }
         for (int i = 0; i < config.PanelPaths.Count; i++)
         {
             m_panelPaths[config.PanelPaths[i].PanelName] = config.PanelPaths[i].PanelPath;

@@ -45,10 +45,6 @@ public class UIRecycleCachePool<T> where T : UIBaseComponent
 
     public void RecycleItem(T item)
     {
-        if (item == null)
-        {
-            return;
-        }
         item.gameObject.SetActive(false);
         AllShowItemList.Remove(item);
         if (!m_cacheList.Contains(item))

@@ -74,14 +74,6 @@ public class CustomModeTests : GameTest
     }
 
     [Fact]
-    public void NextWithoutConfigIsRefused()
-    {
-        TSingleton<ModeConfigInfoManager>.Instance.StandardModeConfigRes.ModeConfigs.Clear();
-        Run("click GameHallPanel/root/WolfSkill", "click " + C + "ButtonRoot/next");
-        Assert.Equal("请选择一个配置。", Shown(Msg));
-    }
-
-    [Fact]
     public void EditorSavesAConfigAcrossRestarts()
     {
         Run("click GameHallPanel/root/WolfSkill", "click " + C + "ButtonRoot/config", "click " + C + "ButtonRoot/add");

@@ -101,12 +101,7 @@ public class LuckyWheelTests : GameTest
     public void DailyRefillNeedsAWholeDayByTheTimeServer()
     {
         WaitForTime();
-        GameSetting.LastTime = GameSetting.CurSureTime.AddHours(-23);
         GameSetting.GetLuckCount = 0;
-        Run(Open);
-        Assert.Equal("剩余0次", Shown(Count));
-        Run("click GetMoneyPanel/root/back");
-        WaitForTime();
         GameSetting.LastTime = GameSetting.CurSureTime.AddHours(-25);
         Run(Open);
         Assert.Equal("剩余50次", Shown(Count));

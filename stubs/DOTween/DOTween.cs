@@ -5,10 +5,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-    public abstract class Tween
-    {
-        public bool autoKill { get; internal set; } = true;
-    }
+    public abstract class Tween { }
 
     public sealed class Tweener : Tween
     {
@@ -19,7 +16,6 @@ namespace DG.Tweening
     {
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
         {
-            if (t != null) t.autoKill = autoKillOnCompletion;
             return t;
         }
     }

@@ -6,9 +6,9 @@ using UnityEngine;
 
 namespace cn.sharesdk.unity3d
 {
-    public enum ResponseState { Begin = 0, Success = 1, Fail = 2, Cancel = 3 }
+    public enum ResponseState { Success = 1, Fail = 2, Cancel = 3 }
 
-    public enum PlatformType { Unknown = 0, WeChat = 22 }
+    public enum PlatformType { WeChat = 22 }
 
     public static class ContentType
     {

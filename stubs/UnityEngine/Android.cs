@@ -9,9 +9,7 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         internal const string NativeTag = "NativeTag";
-        readonly string m_className;
-
-        public AndroidJavaObject(string className, params object[] args) { m_className = className; }
+        public AndroidJavaObject(string className, params object[] args) { }
 
         public void Call(string methodName, params object[] args)
         {
@@ -37,7 +35,6 @@ namespace UnityEngine
         }
 
         public void Dispose() { }
-        public override string ToString() => m_className;
     }
 
     public class AndroidJavaClass : AndroidJavaObject

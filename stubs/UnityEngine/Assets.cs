@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -37,7 +36,7 @@ namespace UnityEngine
                 case ".prefab":
                     asset = new GameObject(name, true) { m_asset = true }; break;
                 default:
-                    asset = new TextAsset(File.ReadAllBytes(file), File.ReadAllText(file)); break;
+                    asset = new TextAsset(File.ReadAllText(file)); break;
             }
             asset.name = name;
             s_cache[key] = asset;
@@ -63,10 +62,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone => true;
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     // Loading is synchronous here, so the request is done at once.
     public class ResourceRequest : AsyncOperation
@@ -77,43 +73,28 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        readonly byte[] m_bytes;
-        public TextAsset(string text) { this.text = text ?? ""; m_bytes = Encoding.UTF8.GetBytes(this.text); }
-        internal TextAsset(byte[] bytes, string text) { m_bytes = bytes; this.text = text; }
+        internal TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => m_bytes;
         public override string ToString() => text;
     }
 
-    public sealed class AudioClip : Object
-    {
-        public float length => 0f;
-    }
+    public sealed class AudioClip : Object { }
 
     public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-    }
+    public class Texture : Object { }
 
-    // Bytes are kept, not decoded (only a PNG header's size is read).
+    // Bytes are kept, not decoded.
     public class Texture2D : Texture
     {
         byte[] m_bytes;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 
         public bool LoadImage(byte[] data)
         {
             if (data == null || data.Length == 0) return false;
             m_bytes = (byte[])data.Clone();
-            if (data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
-            {
-                width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
-                height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
-            }
             return true;
         }
 
@@ -127,11 +108,10 @@ namespace UnityEngine
         public float length => 0f;
     }
 
-    // Clips are blank: every clip has length 0. isPlaying is true after Play (nothing stops it).
+    // Clips are blank: every clip has length 0.
     public sealed class Animation : Behaviour
     {
-        public bool isPlaying { get; private set; }
-        public bool Play(string animation) { isPlaying = true; return true; }
+        public bool Play(string animation) => true;
         public AnimationClip GetClip(string name) => new AnimationClip { name = name };
     }
 
@@ -144,13 +124,9 @@ namespace UnityEngine
         public AudioClip clip { get => m_clip; set { if (!ReferenceEquals(value, m_clip)) m_playing = false; m_clip = value; } }
         public float volume { get => m_volume; set => m_volume = Mathf.Clamp01(value); }
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool isPlaying => m_playing && m_clip != null;
         public void Play() { m_playing = m_clip != null; }
         public void Stop() { m_playing = false; }
-        public void Pause() { m_playing = false; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 
     public sealed class Canvas : Behaviour { }

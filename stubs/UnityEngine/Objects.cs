@@ -216,10 +216,8 @@ namespace UnityEngine
         public GameObject gameObject => m_gameObject;
         public Transform transform => m_gameObject?.transform;
         public override string name { get => m_gameObject?.name; set => m_gameObject.name = value; }
-        public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 
         internal override void DestroyNow()
         {
@@ -239,18 +237,11 @@ namespace UnityEngine
         public Vector3 localPosition { get; set; } = Vector3.zero;
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
-        // No rotation or scale maths: world position is the sum of the local positions.
-        public Vector3 position
-        {
-            get => m_parent == null ? localPosition : m_parent.position + localPosition;
-            set => localPosition = m_parent == null ? value : value - m_parent.position;
-        }
 
-        public Transform parent { get => m_parent; set => SetParent(value); }
+        public Transform parent => m_parent;
         public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
-        internal bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 
         // Blank-prefab rule: missing children along the path are created (active) and the last is returned.
         public Transform Find(string path)
@@ -276,21 +267,6 @@ namespace UnityEngine
             return null;
         }
 
-        public void SetParent(Transform p) => SetParent(p, true);
-        public void SetParent(Transform p, bool worldPositionStays)
-        {
-            if (ReferenceEquals(p, m_parent)) return;
-            if (p != null && p.IsChildOf(this)) throw new InvalidOperationException("SetParent: cannot parent an object under itself");
-            Vector3 world = position;
-            bool wasActive = m_gameObject.activeInHierarchy;
-            Detach();
-            EngineHost.s_roots.Remove(m_gameObject);
-            if (p == null) EngineHost.s_roots.Add(m_gameObject);
-            else AttachTo(p);
-            if (worldPositionStays) position = world;
-            if (wasActive && !m_gameObject.activeInHierarchy) m_gameObject.StopCoroutinesInTree();
-        }
-
         internal void AttachTo(Transform p) { m_parent = p; p.m_children.Add(this); }
         internal void Detach() { m_parent?.m_children.Remove(this); m_parent = null; }
 
@@ -305,7 +281,6 @@ namespace UnityEngine
             if (sib != null) { sib.Remove(this); sib.Insert(Math.Clamp(index, 0, sib.Count), this); }
             else if (roots.Remove(m_gameObject)) roots.Insert(Math.Clamp(index, 0, roots.Count), m_gameObject);
         }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
     }
 

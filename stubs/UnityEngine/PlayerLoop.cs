@@ -29,7 +29,7 @@ namespace UnityEngine
         // Exceptions thrown by Start/Update/coroutines/native callbacks (logged and swallowed, as Unity).
         public static List<Exception> Exceptions { get; } = new List<Exception>();
         public static bool QuitRequested { get; set; }
-        public static string ResourcesRoot { get; set; } = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+        public static string ResourcesRoot { get; } = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
         public static IReadOnlyList<GameObject> Roots => s_roots.Where(g => !g.m_destroyed).ToList();
         // Raised by Reset, so other stand-ins (ShareSDK) can drop their own state.
         public static event Action Resetting;
@@ -212,7 +212,6 @@ namespace UnityEngine
     {
         internal static float s_deltaTime;
         public static float deltaTime => s_deltaTime;
-        public static float time => (float)EngineHost.Now;
     }
 
     public class YieldInstruction { }
@@ -283,15 +282,13 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         readonly string m_name;
         internal Scene(string name) { m_name = name; }
         public string name => m_name;
-        public bool IsValid() => m_name != null;
-        public override string ToString() => m_name;
     }
 
     public static class SceneManager
@@ -304,7 +301,6 @@ namespace UnityEngine.SceneManagement
         {
             EngineHost.s_pendingScene = sceneName;
         }
-        public static Scene GetActiveScene() => s_active;
 
         internal static void RaiseLoaded(Scene scene) => sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
         internal static void ResetState() { sceneLoaded = null; s_active = default; }

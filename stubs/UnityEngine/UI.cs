@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine API: UnityEngine.Events (UnityEvent, UnityAction), UnityEngine.UI (Graphic,
 // Text, Image, RawImage, Button, InputField, Slider, Toggle, Dropdown, ScrollRect) and UnityEngine.EventSystems
 // (pointer handler interfaces, PointerEventData). Nothing is drawn; setting a new value of Slider.value,
-// Toggle.isOn, Dropdown.value or InputField.text fires onValueChanged, as a player's input would.
+// Toggle.isOn or Dropdown.value fires onValueChanged, as a player's input would.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -9,30 +9,15 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public abstract class UnityEventBase
-    {
-        public abstract void RemoveAllListeners();
-    }
-
-    public class UnityEvent : UnityEventBase
-    {
-        readonly List<UnityAction> m_calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) => m_calls.Add(call);
-        public void RemoveListener(UnityAction call) => m_calls.Remove(call);
-        public override void RemoveAllListeners() => m_calls.Clear();
-        public void Invoke() { foreach (var c in m_calls.ToArray()) c(); }
-    }
+    public abstract class UnityEventBase { }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         readonly List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => m_calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => m_calls.Remove(call);
-        public override void RemoveAllListeners() => m_calls.Clear();
         public void Invoke(T0 arg0) { foreach (var c in m_calls.ToArray()) c(arg0); }
     }
 }
@@ -44,10 +29,7 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 
-    public class EventSystem : MonoBehaviour
-    {
-        public static EventSystem current { get; set; }
-    }
+    public class EventSystem : MonoBehaviour { }
 
     public class BaseEventData
     {
@@ -65,7 +47,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : Behaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -74,7 +55,6 @@ namespace UnityEngine.UI
     {
         string m_text = "";
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
@@ -94,14 +74,8 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string> { }
         string m_text = "";
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public string text
-        {
-            get => m_text;
-            set { value ??= ""; if (value == m_text) return; m_text = value; onValueChanged.Invoke(value); }
-        }
+        public string text { get => m_text; set => m_text = value ?? ""; }
     }
 
     // No range: the range is prefab data that is not written.
@@ -134,13 +108,12 @@ namespace UnityEngine.UI
         public class DropdownEvent : UnityEvent<int> { }
         public class OptionData
         {
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
             public string text { get; set; }
         }
         int m_value;
         public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
-        public List<OptionData> options { get; set; } = new List<OptionData>();
+        public List<OptionData> options { get; } = new List<OptionData>();
         public void AddOptions(List<string> options) { foreach (var o in options) this.options.Add(new OptionData(o)); }
         public int value
         {

@@ -1,7 +1,7 @@
 /// <summary>
 /// 角色Rid（村民1001、长老1010在代码里直接写数字）
 /// </summary>
-public static class RoleData
+public class RoleData
 {
     public const int langren = 1002;    //狼人
     public const int yuyanjia = 1003;   //预言家

@@ -9,19 +9,11 @@ public class TextrueManager : TSingleton<TextrueManager>
 
     public Texture GetRoleIcon(string icon, bool isBig = false)
     {
-        if (string.IsNullOrEmpty(icon))
-        {
-            return null;
-        }
         return ResourceTool.LoadObject(RoleIconPath + icon) as Texture;
     }
 
     public Texture GetPlayerIcon(string photo, bool isBig = false)
     {
-        if (string.IsNullOrEmpty(photo))
-        {
-            return null;
-        }
         //相册或相机的照片保存在persistentDataPath下
         if (FileTool.FileExist(photo))
         {

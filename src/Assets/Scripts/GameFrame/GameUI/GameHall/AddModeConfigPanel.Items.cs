@@ -6,23 +6,14 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
     public partial class AddModeConfigPanel
     {
         /// <summary>
-        /// One row per role of the edited config, in the config's order. A role id with no card is
-        /// skipped.
+        /// One row per role of the edited config, in the config's order.
         /// </summary>
         private void setRoleConfig()
         {
             m_modeRoles.RecycleAllItem();
-            if (m_data == null)
-            {
-                return;
-            }
             for (var i = 0; i < m_data.ModeInfos.Count; i++)
             {
                 var card = getRoleCard(m_data.ModeInfos[i].roleRid);
-                if (card == null)
-                {
-                    continue;
-                }
                 ModeRoleItem item = m_modeRoles.GetItem();
                 item.Instantiation(this);
                 item.Init(card, m_data.ModeInfos[i].Count);

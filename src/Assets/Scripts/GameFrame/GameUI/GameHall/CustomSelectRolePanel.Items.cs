@@ -32,24 +32,16 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         }
 
         /// <summary>
-        /// Role rows of the selected config; empty when nothing is selected.
+        /// Role rows of the selected config.
         /// </summary>
         void setConfig()
         {
             m_modeRoles.RecycleAllItem();
-            if (m_curSelectMode == null || m_curSelectMode.m_data == null)
-            {
-                return;
-            }
             var infos = m_curSelectMode.m_data.ModeInfos;
             for (int i = 0; i < infos.Count; i++)
             {
                 int rid = infos[i].roleRid;
                 var card = TSingleton<RoleCardInfoManager>.Instance.RoleInfoData.AllRoleCard.Find(x => x.Rid == rid);
-                if (card == null)
-                {
-                    continue;
-                }
                 ModeRoleItem item = m_modeRoles.GetItem();
                 item.Instantiation(this);
                 item.Init(card, infos[i].Count);

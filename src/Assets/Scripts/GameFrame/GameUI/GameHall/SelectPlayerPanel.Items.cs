@@ -76,19 +76,14 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         /// <summary>
         /// Adds one player to the end of the game list (AddPlayerBox calls it for a new player).
-        /// A name already chosen is ignored.
         /// </summary>
         public void AddPlayer(PlayerLibraryInfo info)
         {
-            if (info == null || isChosen(info))
-            {
-                return;
-            }
             GamePlayerItem item = m_gamePlayers.GetItem();
             item.Instantiation(this);
             item.Init(info);
             // A chosen player leaves the roster.
-            var row = m_gamePlayerLibrarys.AllShowItemList.Find(x => x.m_data != null && x.m_data.Name == info.Name);
+            var row = m_gamePlayerLibrarys.AllShowItemList.Find(x => x.m_data.Name == info.Name);
             if (row != null)
             {
                 m_gamePlayerLibrarys.RecycleItem(row);
@@ -98,7 +93,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         bool isChosen(PlayerLibraryInfo info)
         {
-            return m_gamePlayers.AllShowItemList.Find(x => x.m_data != null && x.m_data.Name == info.Name) != null;
+            return m_gamePlayers.AllShowItemList.Find(x => x.m_data.Name == info.Name) != null;
         }
     }
 }

@@ -35,7 +35,7 @@ public class CustomModeTests : GameTest
     {
         for (int i = 1; i <= players; i++)
         {
-            TSingleton<PlayerLibraryInfoManager>.Instance.PlayerLibraryRes.PlayerLibraryInfos.Add(new PlayerLibraryInfo { Name = "P" + i, Photo = "p" });
+            TSingleton<PlayerLibraryInfoManager>.Instance.PlayerLibraryRes.PlayerLibraryInfos.Add(new PlayerLibraryInfo { Name = "P" + i, Photo = "GameUI/RoleCard/systemIcon0" });
         }
         Run("click GameHallPanel/root/WolfSkill");
         Run("click " + Row(mode), "click " + C + "ButtonRoot/next", "click SelectPlayerPanel/root/ButtonRoot/add");

@@ -134,7 +134,7 @@ public class HallTests : GameTest
         Run("click " + Set + "share", "choose " + Set + "yuyin 1", "choose " + Set + "gamehall 1");
         Assert.Null(Shown(Msg));
         Assert.Equal("经典 高雅", GameSetting.YuyinType + " " + GameSetting.GameHallMusic);
-        Assert.Contains("Load Object Audio/Music/高雅 Fail!", EngineHost.Log);
+        Assert.Equal("高雅", TSingleton<AudioManager>.Instance.m_source[0].clip.name);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

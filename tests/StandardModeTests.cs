@@ -1,3 +1,5 @@
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.GameFrame.GameData;
 using Assets.Scripts.GameFrame.GameUI;
@@ -61,9 +63,36 @@ public class StandardModeTests : GameTest
         Run("click " + Btn + 2);
     }
 
+    // Each clip the sound source is given, seen at the start and at the end of every frame.
+    class ClipRecorder : MonoBehaviour
+    {
+        public readonly List<string> Clips = new List<string>();
+        AudioClip m_last;
+
+        IEnumerator Start()
+        {
+            while (true)
+            {
+                yield return new WaitForEndOfFrame();
+                Update();
+            }
+        }
+
+        void Update()
+        {
+            AudioClip clip = TSingleton<AudioManager>.Instance.m_source[1].clip;
+            if (clip != m_last && clip != null)
+            {
+                Clips.Add(clip.name);
+            }
+            m_last = clip;
+        }
+    }
+
     [Fact]
     public void WholeGameFromHallToWinnerAndBack()
     {
+        ClipRecorder recorder = new GameObject("ClipRecorder").AddComponent<ClipRecorder>();
         Run("click GameHallPanel/root/BackGround/Setting", "slide GameSettingPanel/root/Speed 2", "click GameSettingPanel/root/back");
         Deal(8, 3);
         Run("click " + Btn + 2);
@@ -110,8 +139,7 @@ public class StandardModeTests : GameTest
         string[] night = { "tianheile", "shouwuzhengyan", "langrenzhengyan", "nvwuzhengyan", "yuyanjiazhengyan", "tianliangle" };
         string[] clips = night.Concat(new[] { "xuanjingzhang", "zuowanpinganye", "fayan", "toupiao", "yiyan" }).Concat(night)
             .Concat(new[] { "zuowansideshi", "yijiaojingzhang", "lierenkiaqiang", "gameover" }).ToArray();
-        Assert.Equal(clips, EngineHost.Log.Where(l => l.StartsWith("Load Object Audio/Sound/基础")).Select(l => l.Split("基础")[1].Split(' ')[0])
-            .Where(c => clips.Contains(c)));
+        Assert.Equal(clips.Select(c => "基础" + c), recorder.Clips.Where(c => clips.Contains(c.Substring(2))));
         Run("click " + Game + "PageRoot/GameEnd/ok", "click MessageOkPanel/root/ButtonRoot/Btn[3]");
         Assert.Equal("50", Shown("GameHallPanel/root/BackGround/GameObject/Text"));
         Assert.All(EngineHost.Exceptions, e => Assert.Contains("OnNoAd", e.StackTrace));

@@ -1,7 +1,8 @@
 // The host example: plays Unity's part for the game's scripts. It builds the start scene in code
 // (no scene files), runs the frames on simulated time and takes typed commands, one a line:
-// screen, click PATH, hold PATH SECONDS (the screen is printed while held), wait SECONDS, type PATH TEXT, slide PATH VALUE,
-// toggle PATH on|off, choose PATH N, quit. The tests build their start scene through this class.
+// screen, click PATH, hold PATH SECONDS (the screen is printed while held), wait SECONDS,
+// type PATH TEXT, slide PATH VALUE, toggle PATH on|off, choose PATH N, quit. The tests build their
+// start scene through this class.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -12,9 +12,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
-    public abstract class UnityEventBase { }
-
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> m_calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => m_calls.Add(call);

@@ -7,6 +7,8 @@ public class DownLoadTool
 {
 
 	public static bool isGetTime = false;
+	// Both servers' callbacks compare and set the time under this lock.
+	private static readonly object timeLock = new object();
 	public static void DataStandardTime()
 	{
         isGetTime = false;
@@ -70,14 +72,15 @@ public class DownLoadTool
     }
 
     /// <summary>
-    /// Runs on a thread-pool thread, so it writes GameSetting.CurSureTime without a lock and while
-    /// the main thread may be reading it.
+    /// Runs on a thread-pool thread; the main thread may be reading GameSetting.CurSureTime while
+    /// it is written.
     /// </summary>
     private static void ConnectCallback(IAsyncResult ar)
     {
         TcpClient objClient = (TcpClient)ar.AsyncState;
         try
         {
+            objClient.EndConnect(ar);
             if (objClient.Connected)
             {
                 Byte[] bytes = new byte[1024]; //设一个缓冲区来存储NTP服务器的返回值
@@ -111,15 +114,18 @@ public class DownLoadTool
 
 				// A time not earlier than the stored one replaces it, so when both servers answer the
 				// newer reading wins.
-				if(result >= GameSetting.CurSureTime)
+				lock (timeLock)
 				{
+					if(result >= GameSetting.CurSureTime)
+					{
                    
-					isGetTime = true;
-					GameSetting.CurSureTime = result;
-				}
-				else if(isGetTime == false)
-				{
-					GameSetting.CurSureTime = DateTime.Now;
+						isGetTime = true;
+						GameSetting.CurSureTime = result;
+					}
+					else if(isGetTime == false)
+					{
+						GameSetting.CurSureTime = DateTime.Now;
+					}
 				}
                 
             }
@@ -130,9 +136,12 @@ public class DownLoadTool
         }
         catch
         {
-            // Rethrowing here leaves the exception on the callback thread, where no caller catches
-            // it.
-            throw;
+            // A failed connect or a reply that does not parse leaves the time as it was, as when
+            // the server is not reached; nothing is thrown on the callback thread.
+        }
+        finally
+        {
+            objClient.Close();
         }
     }
 }

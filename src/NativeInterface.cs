@@ -9,8 +9,10 @@ public class NativeInterface{
     {
         using (AndroidJavaClass javaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            AndroidJavaObject currentActivity = javaClass.GetStatic<AndroidJavaObject>("currentActivity");
-            currentActivity.Call(apiName, args);
+            using (AndroidJavaObject currentActivity = javaClass.GetStatic<AndroidJavaObject>("currentActivity"))
+            {
+                currentActivity.Call(apiName, args);
+            }
         }
     }
 

@@ -22,10 +22,10 @@ public class UIButtonAnimation : MonoBehaviour
     public string Audiotype;
     void Start()
     {
-        // Both target scales are taken from the scale at Start, with z set to 0; a later rescale
-        // of the object is not picked up.
-        formScale = new Vector3(transform.localScale.x * FromScale, transform.localScale.y * FromScale, 0);
-        toScale = new Vector3(transform.localScale.x * ToScale, transform.localScale.y * ToScale, 0);
+        // Both target scales are taken from the scale at Start, with z kept; a later rescale of
+        // the object is not picked up.
+        formScale = new Vector3(transform.localScale.x * FromScale, transform.localScale.y * FromScale, transform.localScale.z);
+        toScale = new Vector3(transform.localScale.x * ToScale, transform.localScale.y * ToScale, transform.localScale.z);
 
         UIEventTriggerListener.Get(this.gameObject).OnClickDown += OnPressDown;
         UIEventTriggerListener.Get(this.gameObject).OnClickUp += OnPressUp;

@@ -1,6 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using Assets.Scripts.GameFrame.GameUI;
 using UnityEngine;
 using Xunit;
@@ -90,6 +94,13 @@ public class LuckyWheelTests : GameTest
     }
 
     [Fact]
+    public void LeavingWhileTheWheelTurnsGivesTheSpinBack()
+    {
+        Run(Open, Spin, "wait 1", "click GetMoneyPanel/root/back", Open);
+        Assert.Equal("剩余50次", Shown(Count));
+    }
+
+    [Fact]
     public void NoSpinsLeftSaysComeBackTomorrow()
     {
         WaitForTime();
@@ -108,5 +119,57 @@ public class LuckyWheelTests : GameTest
         GameSetting.LastTime = GameSetting.CurSureTime.AddHours(-25);
         Run(Open);
         Assert.Equal("剩余50次", Shown(Count));
+    }
+
+    [Fact]
+    public void TheLastRefillIsReadBackUnderAnotherCulture()
+    {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            WaitForTime();
+            Run(Open, Spin, "quit");
+            CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+            Restart();
+            WaitForTime();
+            Run(Open);
+            Assert.Equal("剩余49次", Shown(Count));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+    }
+
+    [Fact]
+    public void AnUnreadableTimeReplyIsIgnored()
+    {
+        // A daytime server on another loopback address that answers with no date.
+        TcpListener listener = new TcpListener(IPAddress.Parse("127.0.0.2"), 13);
+        listener.Start();
+        try
+        {
+            WaitForTime();
+            System.Threading.Thread.Sleep(200);
+            DateTime known = GameSetting.CurSureTime;
+            Environment.SetEnvironmentVariable("TIME_SERVER", "127.0.0.2");
+            Run(Open);
+            for (int i = 0; i < 2; i++)
+            {
+                using (TcpClient client = listener.AcceptTcpClient())
+                {
+                    byte[] reply = Encoding.ASCII.GetBytes("1 no date here");
+                    client.GetStream().Write(reply, 0, reply.Length);
+                }
+            }
+            System.Threading.Thread.Sleep(500);
+            Assert.Equal(known, GameSetting.CurSureTime);
+            Assert.Equal("剩余50次", Shown(Count));
+        }
+        finally
+        {
+            listener.Stop();
+        }
     }
 }

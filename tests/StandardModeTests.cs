@@ -136,6 +136,8 @@ public class StandardModeTests : GameTest
         Act(1, P(RoleData.langren, 1));
         Assert.Equal("好人胜利", Shown(Game + "PageRoot/GameEnd/BackGround/frameo3/title"));
         Assert.Equal("玩家8", Shown(Game + "PageRoot/GameEnd/Scroll View/Content/palyerItem[8]/name/Text"));
+        Run("click " + Game + "PageRoot/GameEnd/Share", "wait 0.1");
+        Assert.Contains("ShareSDK ShowPlatformList: Cancel 这局比赛真是精彩，你要和我们一起玩吗？", EngineHost.Log);
         string[] night = { "tianheile", "shouwuzhengyan", "langrenzhengyan", "nvwuzhengyan", "yuyanjiazhengyan", "tianliangle" };
         string[] clips = night.Concat(new[] { "xuanjingzhang", "zuowanpinganye", "fayan", "toupiao", "yiyan" }).Concat(night)
             .Concat(new[] { "zuowansideshi", "yijiaojingzhang", "lierenkiaqiang", "gameover" }).ToArray();
@@ -160,9 +162,36 @@ public class StandardModeTests : GameTest
         Run("slide " + Setup + "Slider 9.2");
         Assert.Equal("10", Shown(Setup + "PlayerCount"));
         Assert.Equal("盗贼", Shown(Setup + "Scroll View/Viewport/Content/roleItem[1]/Name/Text"));
-        Run("click " + Setup + "ButtonRoot/next");
+        Run("slide " + Setup + "Slider 13", "click " + Setup + "ButtonRoot/next");
+        Assert.Equal("13", Shown(Setup + "PlayerCount"));
+        Assert.Null(Panel<SelectPlayerPanel>());
+        Run("slide " + Setup + "Slider 10", "click " + Setup + "ButtonRoot/next");
         Assert.True(Panel<SelectPlayerPanel>().gameObject.activeSelf);
         Assert.False(Panel<StandardSelectRolePanel>().gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SheriffVotedOutWithThreeLeftKeepsNoBadgeAndNightFalls()
+    {
+        Deal(6, 1);
+        Reveal(6);
+        Until(StandardGamePanel.UIString.langrenOn);
+        Act(2, P(1001));
+        Until(StandardGamePanel.UIString.nvwuOn);
+        Act(2, P(RoleData.langren));
+        Until(StandardGamePanel.UIString.yuyanjiaOn);
+        Act(2, P(RoleData.langren, 1));
+        Run("click " + Game + "PageRoot/GoodPlayerShow/mask");
+        Until(StandardGamePanel.UIString.xuanjingzhangOn);
+        Act(2, P(RoleData.yuyanjia));
+        Until(StandardGamePanel.UIString.buttonokcanku);
+        Run("click " + Game + "PageRoot/Yewanjieguo/ok");
+        Until(StandardGamePanel.UIString.fayan);
+        Act(2);
+        Until(StandardGamePanel.UIString.toupiao);
+        Act(2, P(RoleData.yuyanjia));
+        Assert.Equal(3, GameDataManager.Instance.LiveGamePlayers.Count);
+        Until(StandardGamePanel.UIString.langrenOn);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 // Stand-in for ShareSDK for Unity (cn.sharesdk.unity3d), a sharing service that is not rebuilt: each
-// ShowPlatformList is logged and answered at once through shareHandler as cancelled. Only a test's own
-// call to ShareSDK.AnswerNextShareWithSuccess() makes the next one answer Success (once).
+// ShowPlatformList is logged and answered at once through shareHandler as cancelled, or as failed when
+// the content names an image file that is not there. Only a test's own call to
+// ShareSDK.AnswerNextShareWithSuccess() makes the next one answer Success (once).
 using System.Collections;
 using UnityEngine;
 
@@ -47,7 +48,9 @@ namespace cn.sharesdk.unity3d
         public int ShowPlatformList(PlatformType[] platforms, ShareContent content, int x, int y)
         {
             int reqID = ++s_reqID;
-            ResponseState state = s_answerSuccess ? ResponseState.Success : ResponseState.Cancel;
+            string image = content?.Fields["imagePath"] as string;
+            ResponseState state = image != null && !System.IO.File.Exists(image) ? ResponseState.Fail
+                : s_answerSuccess ? ResponseState.Success : ResponseState.Cancel;
             s_answerSuccess = false;
             Debug.Log("ShareSDK ShowPlatformList: " + state + " " + (content?.Fields["text"] ?? ""));
             PlatformType type = platforms != null && platforms.Length > 0 ? platforms[0] : PlatformType.WeChat;

@@ -54,11 +54,12 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => Debug.Log("OpenURL " + url);
 
-        // No renderer: writes a blank placeholder picture (relative names go under persistentDataPath).
+        // No renderer: writes a blank placeholder picture (relative names go under persistentDataPath),
+        // as a device does, after the end of the frame is over.
         public static void CaptureScreenshot(string filename)
         {
             string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
-            File.WriteAllBytes(path, BlankPng.Bytes);
+            EngineHost.s_afterFrame.Add(() => File.WriteAllBytes(path, BlankPng.Bytes));
             Debug.Log("CaptureScreenshot " + path);
         }
     }

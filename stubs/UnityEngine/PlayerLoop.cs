@@ -19,6 +19,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>(); // creation order
         internal static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         internal static readonly List<Object> s_pendingDestroy = new List<Object>();
+        internal static readonly List<Action> s_afterFrame = new List<Action>();            // after end of frame
         internal static readonly List<(string tag, string method, string arg)> s_native = new List<(string, string, string)>();
         internal static string s_pendingScene;
         internal static bool InFrame, InEndOfFrame;
@@ -74,6 +75,8 @@ namespace UnityEngine
                     co.Run();
                 }
                 InEndOfFrame = false;
+                foreach (var a in s_afterFrame.ToArray()) a();
+                s_afterFrame.Clear();
 
                 FlushDestroys();
                 if (s_pendingScene != null)
@@ -102,7 +105,7 @@ namespace UnityEngine
             }
             foreach (var co in s_coroutines) co.m_done = true;
             s_all.Clear(); s_roots.Clear(); s_behaviours.Clear(); s_coroutines.Clear();
-            s_pendingDestroy.Clear(); s_pendingScene = null;
+            s_pendingDestroy.Clear(); s_afterFrame.Clear(); s_pendingScene = null;
             lock (s_native) s_native.Clear();
             SceneManager.ResetState();
             InFrame = InEndOfFrame = false;

@@ -1,5 +1,6 @@
 using Assets.Scripts.GameFrame.GameData;
 using System;
+using System.Globalization;
 using UnityEngine;
 
 namespace Assets.Scripts.GameFrame.GameUI
@@ -211,15 +212,15 @@ namespace Assets.Scripts.GameFrame.GameUI
                 }
                 else
                 {
-                    // Parse uses the current culture, as ToString did when saving, so a culture
-                    // change between runs can make stored text unreadable and throw here.
-                    return DateTime.Parse(PlayerPrefs.GetString(m_lastTime)); 
+                    // Saved and read in the invariant culture, so a culture change between runs
+                    // reads back the same time.
+                    return DateTime.Parse(PlayerPrefs.GetString(m_lastTime), CultureInfo.InvariantCulture); 
                 }
 
             }
             set
             {
-                PlayerPrefs.SetString(m_lastTime, value.ToString());
+                PlayerPrefs.SetString(m_lastTime, value.ToString(CultureInfo.InvariantCulture));
             }
         }
 

@@ -69,7 +69,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         private void selectIcon(GameObject obj)
         {
             AddPlayerBoxSystemIconItem component = obj.GetComponent<AddPlayerBoxSystemIconItem>();
-            if (component == this.curSelect)
+            if (component == this.curSelect && this.b_isSystem)
             {
                 return;
             }
@@ -152,8 +152,9 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             if (!this.b_isSystem)
             {
                 // Custom photos are written under persistentDataPath and named after the player,
-                // for example a player named Tom is saved as persistentDataPath/Tom.jpg.
-                str = Application.persistentDataPath + "/" + this.m_Input.text + ".jpg";
+                // for example a player named Tom is saved as persistentDataPath/Tom.jpg; a path
+                // separator in the name becomes '_', so the file stays in that folder.
+                str = Application.persistentDataPath + "/" + this.m_Input.text.Replace('/', '_').Replace('\\', '_') + ".jpg";
                 Texture2D texture = this.m_icon.texture as Texture2D;
                 TSingleton<TextrueManager>.Instance.SavePlayerIcon(str, texture);
             }

@@ -1,6 +1,7 @@
 using Assets.Scripts.GameFrame.GameData;
 using cn.sharesdk.unity3d;
 using System.Collections;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -70,13 +71,19 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             StartCoroutine(captureScreen());
         }
         /// <summary>
-        /// The share content is built only after WaitForEndOfFrame so that the screenshot has been
-        /// written first. The image path must match the file name given to CaptureScreenshot.
+        /// The screenshot is written some time after the frame ends, so the last one is deleted and
+        /// the share content is built only once the new file is there. The image path must match
+        /// the file name given to CaptureScreenshot.
         /// </summary>
         System.Collections.IEnumerator captureScreen()
         {
+            string path = Application.persistentDataPath + "/Gameshare.png";
+            File.Delete(path);
             Application.CaptureScreenshot("Gameshare.png");
-            yield return new WaitForEndOfFrame();
+            while (!File.Exists(path))
+            {
+                yield return new WaitForEndOfFrame();
+            }
             ShareContent content = new ShareContent();
             content.SetText("这局比赛真是精彩，你要和我们一起玩吗？");
             content.SetImagePath(Application.persistentDataPath + "/Gameshare.png");

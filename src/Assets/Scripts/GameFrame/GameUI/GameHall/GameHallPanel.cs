@@ -62,8 +62,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             this.m_talk = this.m_Transform.Find("root/BackGround/Image/lang/Image").gameObject;
             this.m_talkContent = this.m_Transform.Find("root/BackGround/Image/lang/Image/Text").GetComponent<Text>();
             this.m_help = this.m_Transform.Find("root/BackGround/help").gameObject;
-            // Appear is called here while setting up, so the counts and the tip show on first load
-            // as well as on later returns.
+            // Only shown here while setting up; ShowPanel then calls Appear, which shows the counts
+            // and the tip on first load as well as on later returns.
             base.Appear();
             DownLoadTool.DataStandardTime();
         }

@@ -29,6 +29,11 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         /// </summary>
         private bool isCanGet = true;
 
+        /// <summary>
+        /// True while the wheel turns: leaving then gives the spent count back.
+        /// </summary>
+        private bool isTurning = false;
+
         public override void InitComponent()
         {
             base.InitComponent();
@@ -60,6 +65,11 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         public override void Hide()
         {
             base.Hide();
+            if (isTurning)
+            {
+                isTurning = false;
+                GameSetting.GetLuckCount++;
+            }
             StopAllCoroutines();
         }
 
@@ -98,6 +108,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             GameSetting.GetLuckCount--;
             setCount();
             isCanGet = false;
+            isTurning = true;
 
             // Range with ints excludes the top, so ran is 0..119, matched against each item's
             // inclusive Min..Max band.
@@ -168,6 +179,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                 setCurItemLight(curIndex);
             }
             yield return new WaitForSeconds(0.5f);
+            isTurning = false;
             gameresult(curIndex);
         }
 

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using cn.sharesdk.unity3d;
@@ -234,10 +235,15 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         IEnumerator captureScreen()
         {
-            // The screenshot is written at the end of the frame, so sharing waits until after
-            // that.
+            // The screenshot is written some time after the frame ends, so the last one is deleted
+            // and sharing waits until the new file is there.
+            string path = Application.persistentDataPath + "/Gameshare.png";
+            File.Delete(path);
             Application.CaptureScreenshot("Gameshare.png");
-            yield return new WaitForEndOfFrame();
+            while (!File.Exists(path))
+            {
+                yield return new WaitForEndOfFrame();
+            }
             ShareContent content = new ShareContent();
             content.SetText("这题好难啊，智商不够用了，快来助我一臂之力吧。");
             // Assumes the screenshot file lands in persistentDataPath.

@@ -59,7 +59,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         public void ShowJIngzhang(bool b)
         {
             m_jingzhangFlag.CustomSetActive(b);
-            m_data.IsJIngZhang = true;
+            m_data.IsJIngZhang = b;
         }
         /// <summary>
         /// Only the data changes here. Nothing on screen is updated by this call.

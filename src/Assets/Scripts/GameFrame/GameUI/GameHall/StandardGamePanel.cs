@@ -1388,8 +1388,9 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         {
             if (byijiaojinzhang)
             {
-                yijiaojinzhang2();
+                // Set before the handover, which clears it at once when it is skipped.
                 iswaitting = true;
+                yijiaojinzhang2();
                 while (iswaitting)
                 {
                     yield return new WaitForEndOfFrame();

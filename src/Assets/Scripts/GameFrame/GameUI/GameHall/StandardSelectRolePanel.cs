@@ -119,11 +119,12 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         private void setRoleList(int playerCount)
         {
             // Items are recycled before the lookup, so a count with no config leaves an empty list
-            // while m_curModeConfig keeps the previous count's config.
+            // and no config, and Next does nothing.
             this.m_roleItemPool.RecycleAllItem();
             ModeConfig _config = TSingleton<ModeConfigInfoManager>.Instance.StandardModeConfigRes.ModeConfigs.Find((ModeConfig x) => x.PlayerCount == playerCount);
             if (_config == null)
             {
+                this.m_curModeConfig = null;
                 return;
             }
             this.m_curModeConfig = _config;

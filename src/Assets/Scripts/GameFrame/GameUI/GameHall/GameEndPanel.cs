@@ -86,7 +86,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             }
             ShareContent content = new ShareContent();
             content.SetText("这局比赛真是精彩，你要和我们一起玩吗？");
-            content.SetImagePath(Application.persistentDataPath + "/Gameshare.png");
+            content.SetImagePath(path);
             string lianjie = "http://share.example/article/details/54314815";
             content.SetTitle("狼人杀桌游助手");
             content.SetTitleUrl(lianjie);

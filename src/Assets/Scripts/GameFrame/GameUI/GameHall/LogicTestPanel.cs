@@ -247,7 +247,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             ShareContent content = new ShareContent();
             content.SetText("这题好难啊，智商不够用了，快来助我一臂之力吧。");
             // Assumes the screenshot file lands in persistentDataPath.
-            content.SetImagePath(Application.persistentDataPath + "/Gameshare.png");
+            content.SetImagePath(path);
             string lianjie = "http://share.example/werewolf-helper";
             content.SetTitle("狼人杀桌游助手");
             content.SetTitleUrl(lianjie);

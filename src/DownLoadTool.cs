@@ -60,7 +60,7 @@ public class DownLoadTool
                 // asynchronous and has no timeout here.
                 objClient.SendTimeout = 1;
                 //连接到指定服务器的指定端口
-				objClient.BeginConnect(strServer, System.Convert.ToInt32(iPort), new AsyncCallback(ConnectCallback), objClient);
+				objClient.BeginConnect(strServer, iPort, new AsyncCallback(ConnectCallback), objClient);
             }
             catch (Exception)
             {

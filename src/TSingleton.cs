@@ -54,7 +54,7 @@ public class TSingleton<T> where T : class, new()
             {
                 t.UnInit();
             }
-            TSingleton<T>.m_instance = (T)((object)null);
+            TSingleton<T>.m_instance = null;
         }
     }
 

@@ -58,7 +58,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                 // saved photo path.
                 component.Init(item.name);
                 this.systemIcon.Add(component);
-                UIEventTriggerListener.Get(item).OnClick = new UIEventTriggerListener.VoidDelegate(this.selectIcon);
+                UIEventTriggerListener.Get(item).OnClick = this.selectIcon;
             }
         }
 
@@ -96,13 +96,13 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         public override void InitEvent()
         {
             base.InitEvent();
-            UIEventTriggerListener.Get(this.m_ok).OnClick = new UIEventTriggerListener.VoidDelegate(this.ok);
-            UIEventTriggerListener.Get(this.m_cancel).OnClick = new UIEventTriggerListener.VoidDelegate(this.cancel);
-            UIEventTriggerListener.Get(this.m_objAlbumBtn).OnClick = new UIEventTriggerListener.VoidDelegate(this.openAlbum);
-            UIEventTriggerListener.Get(this.m_objCameraBtn).OnClick = new UIEventTriggerListener.VoidDelegate(this.openCamera);
+            UIEventTriggerListener.Get(this.m_ok).OnClick = this.ok;
+            UIEventTriggerListener.Get(this.m_cancel).OnClick = this.cancel;
+            UIEventTriggerListener.Get(this.m_objAlbumBtn).OnClick = this.openAlbum;
+            UIEventTriggerListener.Get(this.m_objCameraBtn).OnClick = this.openCamera;
             // The photo callback is a single shared slot; whichever panel assigned it last
             // receives picked photos.
-            NativeHelp.OnGetPhoto = new System.Action<string>(this.onGetPhoto);
+            NativeHelp.OnGetPhoto = this.onGetPhoto;
         }
 
         private void cancel(GameObject obj)
@@ -142,7 +142,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                 TSingleton<UIPanelManager>.Instance.ShowPanel<MessagePanel>(false, false).Show("请输入玩家姓名！", true);
                 return;
             }
-            PlayerLibraryInfo item1 = TSingleton<PlayerLibraryInfoManager>.Instance.PlayerLibraryRes.PlayerLibraryInfos.Find((PlayerLibraryInfo x) => x.Name == this.m_Input.text);
+            PlayerLibraryInfo item1 = TSingleton<PlayerLibraryInfoManager>.Instance.PlayerLibraryRes.PlayerLibraryInfos.Find(x => x.Name == this.m_Input.text);
             if (item1 != null)
             {
                 TSingleton<UIPanelManager>.Instance.ShowPanel<MessagePanel>(false, false).Show("此玩家已在玩家库中，请重新输入姓名！", true);

@@ -79,15 +79,15 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         public override void InitEvent()
         {
             base.InitEvent();
-            UIEventTriggerListener.Get(this.m_objRoleBtn).OnClick = new UIEventTriggerListener.VoidDelegate(this.openRoleLibrary);
-            UIEventTriggerListener.Get(this.m_objPlayerBtn).OnClick = new UIEventTriggerListener.VoidDelegate(this.openPlayerLibrary);
-            UIEventTriggerListener.Get(this.m_objSettingBtn).OnClick = new UIEventTriggerListener.VoidDelegate(this.openSettingPanel);
-            UIEventTriggerListener.Get(this.m_werWolfBtn).OnClick = new UIEventTriggerListener.VoidDelegate(this.gameStart);
-            UIEventTriggerListener.Get(this.m_getMoney).OnClick = new UIEventTriggerListener.VoidDelegate(this.getMoeny);
-            UIEventTriggerListener.Get(this.m_hightSkill).OnClick = new UIEventTriggerListener.VoidDelegate(this.hightSkill);
-            UIEventTriggerListener.Get(this.m_test).OnClick = new UIEventTriggerListener.VoidDelegate(this.test);
-            UIEventTriggerListener.Get(this.m_standardWerWolfBtn).OnClick = new UIEventTriggerListener.VoidDelegate(this.standardGameStart);
-            UIEventTriggerListener.Get(this.m_help).OnClick = new UIEventTriggerListener.VoidDelegate(this.help);
+            UIEventTriggerListener.Get(this.m_objRoleBtn).OnClick = this.openRoleLibrary;
+            UIEventTriggerListener.Get(this.m_objPlayerBtn).OnClick = this.openPlayerLibrary;
+            UIEventTriggerListener.Get(this.m_objSettingBtn).OnClick = this.openSettingPanel;
+            UIEventTriggerListener.Get(this.m_werWolfBtn).OnClick = this.gameStart;
+            UIEventTriggerListener.Get(this.m_getMoney).OnClick = this.getMoeny;
+            UIEventTriggerListener.Get(this.m_hightSkill).OnClick = this.hightSkill;
+            UIEventTriggerListener.Get(this.m_test).OnClick = this.test;
+            UIEventTriggerListener.Get(this.m_standardWerWolfBtn).OnClick = this.standardGameStart;
+            UIEventTriggerListener.Get(this.m_help).OnClick = this.help;
         }
 
         private void help(GameObject obj)

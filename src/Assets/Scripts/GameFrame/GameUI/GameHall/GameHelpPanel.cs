@@ -22,7 +22,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             // The back handler is attached here at creation and not in InitEvent, unlike the other
             // panels.
             back = this.m_Transform.Find("root/back").gameObject;
-            UIEventTriggerListener.Get(back).OnClick = new UIEventTriggerListener.VoidDelegate(this.onback);
+            UIEventTriggerListener.Get(back).OnClick = this.onback;
         }
 
         private void onback(GameObject obj)

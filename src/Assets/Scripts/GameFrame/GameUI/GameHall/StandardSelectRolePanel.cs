@@ -44,12 +44,12 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             this.m_roleItemPool = new UIRecycleCachePool<ModeRoleItem>(this.m_roleItem);
             // The listener is attached before the slider value is set below, so that assignment
             // fires playerCountChange and fills the role list on first open.
-            this.m_playerCountSlider.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<float>(this.playerCountChange));
+            this.m_playerCountSlider.onValueChanged.AddListener(this.playerCountChange);
             this.m_objNextBtn = this.m_Transform.Find("root/ButtonRoot/next").gameObject;
             this.custom = this.m_Transform.Find("root/system/custom").GetComponent<Toggle>();
-            UIEventTriggerListener.Get(this.m_objNextBtn).OnClick = new UIEventTriggerListener.VoidDelegate(this.next);
+            UIEventTriggerListener.Get(this.m_objNextBtn).OnClick = this.next;
             this.m_objBackBtn = this.m_Transform.Find("root/back").gameObject;
-            UIEventTriggerListener.Get(this.m_objBackBtn).OnClick = new UIEventTriggerListener.VoidDelegate(this.back);
+            UIEventTriggerListener.Get(this.m_objBackBtn).OnClick = this.back;
             // Setting 8 triggers playerCountChange only if the slider's current value differs; if
             // it already reads 8 the list stays empty until the slider moves.
             this.m_playerCountSlider.value = 8f;
@@ -121,7 +121,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             // Items are recycled before the lookup, so a count with no config leaves an empty list
             // and no config, and Next does nothing.
             this.m_roleItemPool.RecycleAllItem();
-            ModeConfig _config = TSingleton<ModeConfigInfoManager>.Instance.StandardModeConfigRes.ModeConfigs.Find((ModeConfig x) => x.PlayerCount == playerCount);
+            ModeConfig _config = TSingleton<ModeConfigInfoManager>.Instance.StandardModeConfigRes.ModeConfigs.Find(x => x.PlayerCount == playerCount);
             if (_config == null)
             {
                 this.m_curModeConfig = null;
@@ -131,12 +131,12 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             for (int i = 0; i < _config.ModeInfos.Count; i++)
             {
                 ModeRoleItem item = this.m_roleItemPool.GetItem();
-                if (!(item == null))
+                if (item != null)
                 {
                     item.Instantiation(this.m_BelondPanel);
                     // The role is matched by Rid; if no card has that Rid, info is null and is
                     // passed to Init as is.
-                    RoleCardInfo info = TSingleton<RoleCardInfoManager>.Instance.RoleInfoData.AllRoleCard.Find((RoleCardInfo x)=>x.Rid == _config.ModeInfos[i].roleRid);
+                    RoleCardInfo info = TSingleton<RoleCardInfoManager>.Instance.RoleInfoData.AllRoleCard.Find(x => x.Rid == _config.ModeInfos[i].roleRid);
                     item.Init(info, _config.ModeInfos[i].Count);
                 }
             }

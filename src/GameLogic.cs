@@ -108,8 +108,8 @@ public class GameLogic
 
         // The first check that matches ends the game, so the flute win (1013) outranks lovers,
         // wolves and good players: it needs every other living player charmed.
-        if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.RoleInfo.Rid == 1013) != null &&
-            TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => !x.IsChuiDi && x.RoleInfo.Rid != 1013) == null)
+        if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.RoleInfo.Rid == RoleData.chuidizhe) != null &&
+            TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => !x.IsChuiDi && x.RoleInfo.Rid != RoleData.chuidizhe) == null)
         {
             result.IsEnd = true;
             result.type = WinType.cuidizhe;
@@ -118,7 +118,7 @@ public class GameLogic
 
         // The lover win needs role 1006 dealt, dead or alive, and every living player to be a
         // lover.
-        if (TSingleton<GameDataManager>.Instance.GamePlayers.Find(x => x.RoleInfo.Rid == 1006) != null &&
+        if (TSingleton<GameDataManager>.Instance.GamePlayers.Find(x => x.RoleInfo.Rid == RoleData.aisheng) != null &&
             TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => !x.IsQinglv) == null)
         {
             result.IsEnd = true;
@@ -127,14 +127,14 @@ public class GameLogic
         }
 
         // Only role 1002 counts as a wolf here; when every living player has it, the wolves win.
-        if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.RoleInfo.Rid != 1002) == null)
+        if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.RoleInfo.Rid != RoleData.langren) == null)
         {
             result.IsEnd = true;
             result.type = WinType.langren;
             return;
         }
 
-        if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.RoleInfo.Rid == 1002) == null)
+        if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.RoleInfo.Rid == RoleData.langren) == null)
         {
             result.IsEnd = true;
             result.type = WinType.haoren;
@@ -146,7 +146,7 @@ public class GameLogic
         // guarantees one exists.
         if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Count < 3)
         {
-            if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.RoleInfo.Rid == 1002) != null)
+            if (TSingleton<GameDataManager>.Instance.LiveGamePlayers.Find(x => x.RoleInfo.Rid == RoleData.langren) != null)
             {
                 result.IsEnd = true;
                 result.type = WinType.langren;

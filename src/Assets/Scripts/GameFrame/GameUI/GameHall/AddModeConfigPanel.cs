@@ -176,7 +176,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         private bool isContainThief()
         {
-           return m_modeRoles.AllShowItemList.Find(x=>x.m_data.Rid == 1007) != null;
+           return m_modeRoles.AllShowItemList.Find(x=>x.m_data.Rid == RoleData.daozei) != null;
         }
 
         private void cancel(GameObject obj)

@@ -53,7 +53,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             mcall = call;
             // Only role 1002 shows as bad; every other role, including other wolf roles, shows as
             // good.
-            setUI(role.Rid != 1002);
+            setUI(role.Rid != RoleData.langren);
         }
 
         void setUI(bool isGood)

@@ -53,7 +53,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
             // Only for role 1007 before the game starts: closing the panel commits the chosen card
             // to the first player still holding 1007.
-            if (!b_isStand && curShowRole.Rid == 1007)
+            if (!b_isStand && curShowRole.Rid == RoleData.daozei)
             {
                 // With nothing picked, closing defaults to the first offered card, so the player
                 // never keeps 1007 itself.
@@ -62,7 +62,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                     m_curSelect = m_role1;
                     // Finds the first player whose role is 1007; if several hold it, only that
                     // first one is changed.
-                    var player = TSingleton<GameDataManager>.Instance.GamePlayers.Find(x => x.RoleInfo.Rid == 1007);
+                    var player = TSingleton<GameDataManager>.Instance.GamePlayers.Find(x => x.RoleInfo.Rid == RoleData.daozei);
                     if (player != null)
                     {
                         player.RoleInfo = m_curSelect.m_data;
@@ -70,7 +70,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                 }
                 else
                 {
-                    var player = TSingleton<GameDataManager>.Instance.GamePlayers.Find(x => x.RoleInfo.Rid == 1007);
+                    var player = TSingleton<GameDataManager>.Instance.GamePlayers.Find(x => x.RoleInfo.Rid == RoleData.daozei);
                     if (player != null)
                     {
                         player.RoleInfo =  m_curSelect.m_data;
@@ -88,7 +88,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             b_isStand = isStand;
             curShowRole = role;
             // Needs at least two entries in RemainRoleCards, or the index access throws.
-            if (role.Rid == 1007 && !isStand)
+            if (role.Rid == RoleData.daozei && !isStand)
             {
                 m_role1.Init(TSingleton<GameDataManager>.Instance.RemainRoleCards[0]);
                 m_role1.Appear();

@@ -80,7 +80,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         {
              if(m_curSelect != null)
              {
-                 var player = GameDataManager.Instance.GamePlayers.Find(x => x.RoleInfo.Rid == 1007);
+                 var player = GameDataManager.Instance.GamePlayers.Find(x => x.RoleInfo.Rid == RoleData.daozei);
                  if (player != null)
                  {
                      player.RoleInfo = m_curSelect.m_data;

@@ -113,7 +113,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             content.SetSite("狼人杀助手");
             content.SetSiteUrl(lianjie);
             content.SetUrl(lianjie);
-            content.SetShareType(2);
+            content.SetShareType(ContentType.Image);
 
             ssdSdk.ShowPlatformList(null, content, 100, 100);
         }

@@ -31,9 +31,10 @@ namespace Assets.Scripts.GameFrame.GameUI
         public static string m_TestProgress = "TestProgress";
 
         /// <summary>
-        /// Not read anywhere in this class.
+        /// Diamonds a standard game costs.
         /// </summary>
-        public const int CustomZuan = 50;
+        public const int StandardGameZuan = 50;
+        //夺宝每天的次数
         public const int DefaulfMoneyCount = 50;
 
         /// <summary>
@@ -47,7 +48,7 @@ namespace Assets.Scripts.GameFrame.GameUI
         static string s_banben = "2.5";
         static string s_lastTime = "";
         static int i_zuanshi = 100;
-        static int i_getCount = 50;
+        static int i_getCount = DefaulfMoneyCount;
         static int i_TestProgress = 1;
         static int i_isShare = 0;
 

@@ -111,12 +111,12 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         }
 
         /// <summary>
-        /// A standard game costs 50 diamonds; below that a message is shown instead of the setup
-        /// screen. The same 50 is displayed by setCount and both must change together.
+        /// A standard game costs StandardGameZuan diamonds; below that a message is shown instead of
+        /// the setup screen.
         /// </summary>
         private void standardGameStart(GameObject obj)
         {
-            if (GameSetting.Zuanshi < 50)
+            if (GameSetting.Zuanshi < GameSetting.StandardGameZuan)
             {
                 TSingleton<UIPanelManager>.Instance.ShowPanel<MessagePanel>(false, false).Show("您的钻石不足可以前往夺宝免费获取钻石", true);
             }
@@ -149,7 +149,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         private void setCount()
         {
             this.m_count.text = GameSetting.Zuanshi.ToString();
-            this.m_cost.text = 50.ToString();
+            this.m_cost.text = GameSetting.StandardGameZuan.ToString();
             this.m_banben.text = GameSetting.GameBanBen;
             // Stops any running tip coroutine first, so reopening the lobby never leaves two
             // timers hiding the bubble at different times.

@@ -83,7 +83,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             // after it gives no refill.
             if (span.Days >= 1)
             {
-                GameSetting.GetLuckCount = 50;
+                GameSetting.GetLuckCount = GameSetting.DefaulfMoneyCount;
                 GameSetting.LastTime = curDate;
             }
         }

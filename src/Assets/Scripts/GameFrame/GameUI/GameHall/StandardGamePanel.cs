@@ -528,8 +528,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             initPlayerItem();
             hideButton();
             StartCoroutine(gameLogic());
-            // 50 Zuanshi is taken off on each game start.
-            GameSetting.Zuanshi -= 50;
+            // The game's cost is taken off on each game start.
+            GameSetting.Zuanshi -= GameSetting.StandardGameZuan;
         }
 
         #region 逻辑

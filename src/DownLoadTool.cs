@@ -14,45 +14,45 @@ public class DownLoadTool
         isGetTime = false;
 
         //准备时间服务器列表
-        string[,] obj = new String[14,2];
-        // The loop below takes only ary[0] and ary[1], so only table rows 3 and 2 are ever
+        string[,] servers = new String[14,2];
+        // The loop below takes only order[0] and order[1], so only table rows 3 and 2 are ever
         // contacted.
-        int[] ary = { 3, 2, 4, 8, 9, 6, 11, 5, 10, 0, 1, 7, 12 };
-        obj[0, 0] = "time-a.nist.gov";
-        obj[0, 1] = "129.6.15.28";
-        obj[1, 0] = "time-b.nist.gov";
-        obj[1, 1] = "129.6.15.29";
-        obj[2, 0] = "time-a.timefreq.bldrdoc.gov";
-        obj[2, 1] = "132.163.4.101";
-        obj[3, 0] = "time-b.timefreq.bldrdoc.gov";
-        obj[3, 1] = "132.163.4.102";
-        obj[4, 0] = "time-c.timefreq.bldrdoc.gov";
-        obj[4, 1] = "132.163.4.103";
-        obj[5, 0] = "utcnist.colorado.edu";
-        obj[5, 1] = "128.138.140.44";
-        obj[6, 0] = "time.nist.gov";
-        obj[6, 1] = "192.43.244.18";
-        obj[7, 0] = "time-nw.nist.gov";
-        obj[7, 1] = "131.107.1.10";
-        obj[8, 0] = "nist1.symmetricom.com";
-        obj[8, 1] = "69.25.96.13";
-        obj[9, 0] = "nist1-dc.glassey.com";
-        obj[9, 1] = "216.200.93.8";
-        obj[10, 0] = "nist1-ny.glassey.com";
-        obj[10, 1] = "208.184.49.9";
-        obj[11, 0] = "nist1-sj.glassey.com";
-        obj[11, 1] = "207.126.98.204";
-        obj[12, 0] = "nist1.aol-ca.truetime.com";
-        obj[12, 1] = "207.200.81.113";
-        obj[13, 0] = "nist1.aol-va.truetime.com";
-        obj[13, 1] = "64.236.96.53";
+        int[] order = { 3, 2, 4, 8, 9, 6, 11, 5, 10, 0, 1, 7, 12 };
+        servers[0, 0] = "time-a.nist.gov";
+        servers[0, 1] = "129.6.15.28";
+        servers[1, 0] = "time-b.nist.gov";
+        servers[1, 1] = "129.6.15.29";
+        servers[2, 0] = "time-a.timefreq.bldrdoc.gov";
+        servers[2, 1] = "132.163.4.101";
+        servers[3, 0] = "time-b.timefreq.bldrdoc.gov";
+        servers[3, 1] = "132.163.4.102";
+        servers[4, 0] = "time-c.timefreq.bldrdoc.gov";
+        servers[4, 1] = "132.163.4.103";
+        servers[5, 0] = "utcnist.colorado.edu";
+        servers[5, 1] = "128.138.140.44";
+        servers[6, 0] = "time.nist.gov";
+        servers[6, 1] = "192.43.244.18";
+        servers[7, 0] = "time-nw.nist.gov";
+        servers[7, 1] = "131.107.1.10";
+        servers[8, 0] = "nist1.symmetricom.com";
+        servers[8, 1] = "69.25.96.13";
+        servers[9, 0] = "nist1-dc.glassey.com";
+        servers[9, 1] = "216.200.93.8";
+        servers[10, 0] = "nist1-ny.glassey.com";
+        servers[10, 1] = "208.184.49.9";
+        servers[11, 0] = "nist1-sj.glassey.com";
+        servers[11, 1] = "207.126.98.204";
+        servers[12, 0] = "nist1.aol-ca.truetime.com";
+        servers[12, 1] = "207.200.81.113";
+        servers[13, 0] = "nist1.aol-va.truetime.com";
+        servers[13, 1] = "64.236.96.53";
         // Port 13 answers with plain text, which is why the reply is split on spaces rather than
         // parsed as binary.
         int iPort = 13; //有些NTP服务器会响应13端口 例如192.43.244.18
         for (int j= 0;j <2;j++)
         {
             // TIME_SERVER, when set, replaces the table (a local time server stand-in).
-            string strServer = Environment.GetEnvironmentVariable("TIME_SERVER") ?? obj[ary[j], 1];
+            string strServer = Environment.GetEnvironmentVariable("TIME_SERVER") ?? servers[order[j], 1];
             try
             {
                 System.Net.Sockets.TcpClient objClient = new System.Net.Sockets.TcpClient();
@@ -92,11 +92,10 @@ public class DownLoadTool
 
                 char[] charArray = new char[1] { ' ' };
 
-                DateTime result;
-                result = new DateTime();
+                DateTime result = new DateTime();
                 //将缓冲区中的返回值转换为字符型，并按分隔符读取
-				string a = System.Text.Encoding.ASCII.GetString(bytes, 0, length);
-				string[] source = a.Split(charArray);
+				string reply = System.Text.Encoding.ASCII.GetString(bytes, 0, length);
+				string[] source = reply.Split(charArray);
 					
                 // Fewer than four fields leaves result at DateTime's default, which then loses to
                 // CurSureTime and falls through to the local-clock branch.

@@ -19,8 +19,7 @@ public class UIFilterEmojiComponent : MonoBehaviour {
             strText = InputField.text;
             // \p{Cs} matches UTF-16 surrogate halves, so every character outside the Basic
             // Multilingual Plane, where most emoji live, is removed; emoji inside that plane stay.
-            string temp = Regex.Replace(strText, @"\p{Cs}", "");
-            InputField.text = temp;
+            InputField.text = Regex.Replace(strText, @"\p{Cs}", "");
         }
     }
 }

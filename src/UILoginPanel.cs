@@ -31,7 +31,6 @@ public class UILoginPanel : UIBasePanel
     /// </summary>
     private IEnumerator loadResources()
     {
-        int _progress = 0;
         m_animation.Play("loginTitle");
 
         yield return new WaitForSeconds(m_animation.GetClip("loginTitle").length);

@@ -139,13 +139,13 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                 var count = TSingleton<ModeConfigInfoManager>.Instance.ModeConfigResRes.ModeConfigs.Count;
                 // Matched by reference to the edited config; if it is no longer in the list,
                 // nothing is replaced and the edit is dropped.
-                int _config = TSingleton<ModeConfigInfoManager>.Instance.ModeConfigResRes.ModeConfigs.FindIndex(0,count,
+                int index = TSingleton<ModeConfigInfoManager>.Instance.ModeConfigResRes.ModeConfigs.FindIndex(0,count,
                     x => x == m_data);
-                if (_config !=-1)
+                if (index !=-1)
                 {
                     // Remove then insert at the same index keeps the mode's position in the list.
-                    TSingleton<ModeConfigInfoManager>.Instance.ModeConfigResRes.ModeConfigs.RemoveAt(_config);
-                    TSingleton<ModeConfigInfoManager>.Instance.ModeConfigResRes.ModeConfigs.Insert(_config,config); 
+                    TSingleton<ModeConfigInfoManager>.Instance.ModeConfigResRes.ModeConfigs.RemoveAt(index);
+                    TSingleton<ModeConfigInfoManager>.Instance.ModeConfigResRes.ModeConfigs.Insert(index,config); 
                 }
             }
             else

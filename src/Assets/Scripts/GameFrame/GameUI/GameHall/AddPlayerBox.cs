@@ -142,29 +142,28 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                 TSingleton<UIPanelManager>.Instance.ShowPanel<MessagePanel>(false, false).Show("请输入玩家姓名！", true);
                 return;
             }
-            PlayerLibraryInfo item1 = TSingleton<PlayerLibraryInfoManager>.Instance.PlayerLibraryRes.PlayerLibraryInfos.Find(x => x.Name == this.m_Input.text);
-            if (item1 != null)
+            if (TSingleton<PlayerLibraryInfoManager>.Instance.PlayerLibraryRes.PlayerLibraryInfos.Find(x => x.Name == this.m_Input.text) != null)
             {
                 TSingleton<UIPanelManager>.Instance.ShowPanel<MessagePanel>(false, false).Show("此玩家已在玩家库中，请重新输入姓名！", true);
                 return;
             }
-            string str = string.Empty;
+            string photo = string.Empty;
             if (!this.b_isSystem)
             {
                 // Custom photos are written under persistentDataPath and named after the player,
                 // for example a player named Tom is saved as persistentDataPath/Tom.jpg; a path
                 // separator in the name becomes '_', so the file stays in that folder.
-                str = Application.persistentDataPath + "/" + this.m_Input.text.Replace('/', '_').Replace('\\', '_') + ".jpg";
+                photo = Application.persistentDataPath + "/" + this.m_Input.text.Replace('/', '_').Replace('\\', '_') + ".jpg";
                 Texture2D texture = this.m_icon.texture as Texture2D;
-                TSingleton<TextrueManager>.Instance.SavePlayerIcon(str, texture);
+                TSingleton<TextrueManager>.Instance.SavePlayerIcon(photo, texture);
             }
             else if (curSelect != null)
             {
-                str = curSelect.IconPath;
+                photo = curSelect.IconPath;
             }
             PlayerLibraryInfo item = new PlayerLibraryInfo();
             item.Name = this.m_Input.text;
-            item.Photo = str;
+            item.Photo = photo;
             // When opened from player selection the new player is also added to that panel's
             // current list, besides going into the library.
             if (this.b_isFromSelectPlayerPanel)
@@ -197,10 +196,9 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             {
                 return;
             }
-            Texture2D texture;
             // The 200x300 size is only a placeholder; LoadImage resizes the texture to the decoded
             // image.
-            texture = new Texture2D(200,300, TextureFormat.RGB24, false);
+            Texture2D texture = new Texture2D(200,300, TextureFormat.RGB24, false);
             texture.LoadImage(file);
             m_icon.texture = texture;
             m_icon.gameObject.CustomSetActive(true);

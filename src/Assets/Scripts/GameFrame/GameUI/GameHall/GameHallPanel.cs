@@ -174,8 +174,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             // The int overload of Range excludes its maximum, giving 0 to 37; values 32 to 37 all
             // go to the default line, so that line comes up about six times as often as any single
             // tip.
-            int num = UnityEngine.Random.Range(0, 38);
-            switch (num)
+            int index = UnityEngine.Random.Range(0, 38);
+            switch (index)
             {
                 case 1:
                     return "欢迎来到狼人村庄，选择标准模式或者自定义模式即可开始游戏。";

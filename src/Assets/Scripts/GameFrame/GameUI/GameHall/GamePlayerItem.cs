@@ -10,16 +10,16 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
     public class GamePlayerItem : UIBaseComponent
     {
         public PlayerLibraryInfo m_data;
-        RawImage m_roleImage;
-        Text m_roleName;
+        RawImage m_playerImage;
+        Text m_playerName;
         GameObject m_selectFlag;
         public bool b_IsSelect;
 
         public override void InitComponent()
         {
             base.InitComponent();
-            m_roleImage = m_Transform.Find("icon").GetComponent<RawImage>();
-            m_roleName = m_Transform.Find("Name").GetComponent<Text>();
+            m_playerImage = m_Transform.Find("icon").GetComponent<RawImage>();
+            m_playerName = m_Transform.Find("Name").GetComponent<Text>();
             m_selectFlag = m_Transform.Find("select").gameObject;
         }
         public override void InitEvent()
@@ -27,12 +27,12 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             base.InitEvent();
             UIEventTriggerListener.Get(this.gameObject).OnClick = Select;
         }
-        public void Init(PlayerLibraryInfo cardInfo)
+        public void Init(PlayerLibraryInfo data)
         {
             // Tiles are deselected on Init, so a selection never carries over when a tile is
             // reused for another player.
             resetUI();
-            m_data = cardInfo;
+            m_data = data;
             setUI();
         }
         void setUI()
@@ -41,10 +41,10 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             {
                 return;
             }
-            m_roleName.text = m_data.Name;
+            m_playerName.text = m_data.Name;
             // The player's photo comes from TextrueManager, the same as on the in-game player
             // tiles.
-            m_roleImage.texture = TextrueManager.Instance.GetPlayerIcon(m_data.Photo, true);
+            m_playerImage.texture = TextrueManager.Instance.GetPlayerIcon(m_data.Photo, true);
         }
         void Select(GameObject obj)
         {

@@ -106,7 +106,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                 Texture2D tex = ResourceTool.LoadObject("GameUI/GameHall/icon") as Texture2D;
                 FileTool.WriteFile(path, tex.EncodeToPNG());
             }
-             content.SetImagePath(Application.persistentDataPath + "/share1.png");
+             content.SetImagePath(path);
             string lianjie = "http://share.example/werewolf-helper";
             content.SetTitle("狼人杀桌游助手");
             content.SetTitleUrl(lianjie);

@@ -14,8 +14,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
     /// </summary>
     public class PlayerLibraryItem : UIBaseComponent
     {
-        private RawImage m_roleImage;
-        private Text m_roleName;
+        private RawImage m_playerImage;
+        private Text m_playerName;
         private GameObject m_selectFlag;
         private GameObject m_objDeleteBtn;
         private Action<PlayerLibraryItem> deleteCall;
@@ -33,8 +33,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         public override void InitComponent()
         {
             base.InitComponent();
-            m_roleImage = m_Transform.Find("icon").GetComponent<RawImage>();
-            m_roleName = m_Transform.Find("Text").GetComponent<Text>();
+            m_playerImage = m_Transform.Find("icon").GetComponent<RawImage>();
+            m_playerName = m_Transform.Find("Text").GetComponent<Text>();
             m_selectFlag = m_Transform.Find("select").gameObject;
             m_objDeleteBtn = m_Transform.Find("delete").gameObject;
         }
@@ -49,10 +49,10 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         /// Reset runs before the new data is set, so a recycled row never keeps the selection or
         /// delete state of its previous player.
         /// </summary>
-        public void Init(PlayerLibraryInfo cardInfo, Action<PlayerLibraryItem> delete)
+        public void Init(PlayerLibraryInfo data, Action<PlayerLibraryItem> delete)
         {
             resetUI();
-            m_data = cardInfo;
+            m_data = data;
             setUI();
             // The enlarged view passes null here, so pressing its delete button would throw when
             // delete invokes the callback.
@@ -66,8 +66,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             {
                 return;
             }
-            m_roleName.text = m_data.Name;
-            m_roleImage.texture = TSingleton<TextrueManager>.Instance.GetPlayerIcon(m_data.Photo, true);
+            m_playerName.text = m_data.Name;
+            m_playerImage.texture = TSingleton<TextrueManager>.Instance.GetPlayerIcon(m_data.Photo, true);
         }
 
         public void Select(bool isSelect)

@@ -165,9 +165,9 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         /// </summary>
         void selectRole(GameObject obj)
         {
-            SelectRoleLibraryItem pr = obj.GetComponent<SelectRoleLibraryItem>();
+            SelectRoleLibraryItem item = obj.GetComponent<SelectRoleLibraryItem>();
 
-            if (pr==m_curSelect)
+            if (item==m_curSelect)
             {
                 return;
             }
@@ -176,7 +176,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             {
                 m_curSelect.Select(false);
             }
-            m_curSelect = pr;
+            m_curSelect = item;
             TSingleton<AudioManager>.Instance.PlaySound("back");
             m_curSelect.Select(true);
             setRoleInfo();

@@ -77,26 +77,24 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             TSingleton<GameDataManager>.Instance.ModeConfig = this.m_curModeConfig;
             if (!custom.isOn)
             {
-                List<PlayerLibraryInfo> newp = new List<PlayerLibraryInfo>();
+                List<PlayerLibraryInfo> players = new List<PlayerLibraryInfo>();
                 // Takes the first PlayerCount entries of the default library, so that library must
                 // hold at least as many entries as the largest configured player count or indexing
                 // throws.
                 for (int i = 0; i < this.m_curModeConfig.PlayerCount; i++)
                 {
-                    newp.Add(TSingleton<PlayerLibraryInfoManager>.Instance.DefaultPlayerLibraryRes.PlayerLibraryInfos[i]);
+                    players.Add(TSingleton<PlayerLibraryInfoManager>.Instance.DefaultPlayerLibraryRes.PlayerLibraryInfos[i]);
                 }
                 TSingleton<GameDataManager>.Instance.PlayerConfig.Clear();
-                TSingleton<GameDataManager>.Instance.PlayerConfig.AddRange(newp);
+                TSingleton<GameDataManager>.Instance.PlayerConfig.AddRange(players);
                 // Roles are allotted only after PlayerConfig has been replaced, since allotment
                 // works on the players stored there.
                 GameLogic.AllotRole();
-                StandardGamePanel panel3 = TSingleton<UIPanelManager>.Instance.ShowPanel<StandardGamePanel>(true, true);
-                panel3.Show();
+                TSingleton<UIPanelManager>.Instance.ShowPanel<StandardGamePanel>(true, true).Show();
             }
             else
             {
-                SelectPlayerPanel panel = TSingleton<UIPanelManager>.Instance.ShowPanel<SelectPlayerPanel>(true, true);
-                panel.Show(true);
+                TSingleton<UIPanelManager>.Instance.ShowPanel<SelectPlayerPanel>(true, true).Show(true);
             }
         }
 
@@ -111,9 +109,9 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         private void playerCountChange(float arg0)
         {
             // Rounds up, so a fractional slider value such as 7.2 shows and looks up 8 players.
-            int num = Mathf.CeilToInt(arg0);
-            this.m_playerCountText.text = num.ToString();
-            this.setRoleList(num);
+            int count = Mathf.CeilToInt(arg0);
+            this.m_playerCountText.text = count.ToString();
+            this.setRoleList(count);
         }
 
         private void setRoleList(int playerCount)
@@ -121,14 +119,14 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             // Items are recycled before the lookup, so a count with no config leaves an empty list
             // and no config, and Next does nothing.
             this.m_roleItemPool.RecycleAllItem();
-            ModeConfig _config = TSingleton<ModeConfigInfoManager>.Instance.StandardModeConfigRes.ModeConfigs.Find(x => x.PlayerCount == playerCount);
-            if (_config == null)
+            ModeConfig config = TSingleton<ModeConfigInfoManager>.Instance.StandardModeConfigRes.ModeConfigs.Find(x => x.PlayerCount == playerCount);
+            if (config == null)
             {
                 this.m_curModeConfig = null;
                 return;
             }
-            this.m_curModeConfig = _config;
-            for (int i = 0; i < _config.ModeInfos.Count; i++)
+            this.m_curModeConfig = config;
+            for (int i = 0; i < config.ModeInfos.Count; i++)
             {
                 ModeRoleItem item = this.m_roleItemPool.GetItem();
                 if (item != null)
@@ -136,8 +134,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                     item.Instantiation(this.m_BelondPanel);
                     // The role is matched by Rid; if no card has that Rid, info is null and is
                     // passed to Init as is.
-                    RoleCardInfo info = TSingleton<RoleCardInfoManager>.Instance.RoleInfoData.AllRoleCard.Find(x => x.Rid == _config.ModeInfos[i].roleRid);
-                    item.Init(info, _config.ModeInfos[i].Count);
+                    RoleCardInfo info = TSingleton<RoleCardInfoManager>.Instance.RoleInfoData.AllRoleCard.Find(x => x.Rid == config.ModeInfos[i].roleRid);
+                    item.Init(info, config.ModeInfos[i].Count);
                 }
             }
         }

@@ -41,8 +41,8 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         /// check, so values set from saved settings are not blocked; the handler clears the flag
         /// after one accepted change.
         /// </summary>
-        private bool isInit1 = false;
-        private bool isInit2 = false;
+        private bool isInitYuyin = false;
+        private bool isInitGamehall = false;
 
         public override void InitComponent()
         {
@@ -160,7 +160,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         private void gamehallchange(int arg0)
         {
-            if(!GameSetting.IsShare && !isInit2)
+            if(!GameSetting.IsShare && !isInitGamehall)
             {
                 TSingleton<UIPanelManager>.Instance.ShowPanel<MessagePanel>().Show("分享后才可以选择哦！", true);
                 // 拒绝后下拉框回到保存的选项
@@ -171,7 +171,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             // Index maps into gamehallList, so options and list must stay in the same order.
             GameSetting.GameHallMusic = gamehallList[arg0];
             TSingleton<AudioManager>.Instance.PlayMusic(GameSetting.GameHallMusic);
-            isInit2 = false;
+            isInitGamehall = false;
         }
 
 
@@ -213,7 +213,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         private void yuyinchange(int arg0)
         {
-            if(!GameSetting.IsShare && !isInit1)
+            if(!GameSetting.IsShare && !isInitYuyin)
             {
                 TSingleton<UIPanelManager>.Instance.ShowPanel<MessagePanel>().Show("分享后才可以选择哦！", true);
                 // 拒绝后下拉框回到保存的选项
@@ -222,7 +222,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             }
             yuyin.value = arg0;
             GameSetting.YuyinType = yuyinList[arg0];
-            isInit1 = false;
+            isInitYuyin = false;
         }
 
         private void musicchange(float arg0)
@@ -241,14 +241,14 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
             // share check.
             if(yuyin.value != yuyinList.FindIndex(x=>x == GameSetting.YuyinType))
             {
-                isInit1 = true;
+                isInitYuyin = true;
                 // FindIndex returns -1 if the saved name is not in the list.
                 yuyin.value = yuyinList.FindIndex(x => x == GameSetting.YuyinType);
             }
 
             if (gamehall.value != gamehallList.FindIndex(x => x == GameSetting.GameHallMusic))
             {
-                isInit2 = true;
+                isInitGamehall = true;
                 gamehall.value = gamehallList.FindIndex(x => x == GameSetting.GameHallMusic);
             }
         }

@@ -154,7 +154,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         private float operateTime20 = 20f;
 
-        private float operateTime15 = 15f;
+        private float roleOperateTime = 15f;
 
         /// <summary>
         /// 守卫本局是否选择了人
@@ -218,7 +218,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         public void Show()
         {
             // GameSetting.Speed replaces the default length of each role's timed phase.
-            operateTime15 = GameSetting.Speed;
+            roleOperateTime = GameSetting.Speed;
             initLook();
         }
 
@@ -752,7 +752,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
                 m_daozeiOperate.Show(daozeiselect);
             }
             // MaxSelect 0: this role picks through m_daozeiOperate, not player cards.
-            playerOn(UIString.daozeiOn, yuyin.daozeizhengyan, 0, operateTime15, daozeijieshu);
+            playerOn(UIString.daozeiOn, yuyin.daozeizhengyan, 0, roleOperateTime, daozeijieshu);
         }
 
         private void daozeiselect()
@@ -768,7 +768,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         private void aisheng()
         {
-            playerOn(UIString.aoshenOn, yuyin.aishenzhengyan, 2, operateTime15, aishengjieshu);
+            playerOn(UIString.aoshenOn, yuyin.aishenzhengyan, 2, roleOperateTime, aishengjieshu);
             if (GameDataManager.Instance.isCanOperate(RoleData.aisheng))
             {
                 setOneButton(selectqinglv, UIString.buttonok);
@@ -830,7 +830,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         private void shouwei()
         {
             b_defenceIsSelect = false;
-            playerOn(UIString.shouweiOn, yuyin.shouwuzhengyan, 1, operateTime15, shouweibiyan);
+            playerOn(UIString.shouweiOn, yuyin.shouwuzhengyan, 1, roleOperateTime, shouweibiyan);
             if (GameDataManager.Instance.isCanOperate(RoleData.shouwei))
             {
                 setOneButton(shouhuwanjia, UIString.buttonshou);
@@ -882,7 +882,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         private void langren()
         {
-            playerOn(UIString.langrenOn, yuyin.langrenzhengyan, 1, operateTime15, langrenbiyan);
+            playerOn(UIString.langrenOn, yuyin.langrenzhengyan, 1, roleOperateTime, langrenbiyan);
             // The werewolves always get the button, without an isCanOperate check.
             setOneButton(langrensharen, UIString.buttonyao);
         }
@@ -916,7 +916,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
         /// </summary>
         private void nvwu()
         {
-            playerOn(UIString.nvwuOn, yuyin.nvwuzhengyan, 1, operateTime15, nvuwbiyan);
+            playerOn(UIString.nvwuOn, yuyin.nvwuzhengyan, 1, roleOperateTime, nvuwbiyan);
             if (GameDataManager.Instance.isCanOperate(RoleData.nvwu))
             {
                 string btn2Str = "毒";
@@ -1017,7 +1017,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         private void yuyanjia()
         {
-            playerOn(UIString.yuyanjiaOn, yuyin.yuyanjiazhengyan, 1, operateTime15, yuyanjiabiyan);
+            playerOn(UIString.yuyanjiaOn, yuyin.yuyanjiazhengyan, 1, roleOperateTime, yuyanjiabiyan);
             if (GameDataManager.Instance.isCanOperate(RoleData.yuyanjia))
             {
                 setOneButton(yanren, UIString.buttonyu);
@@ -1050,7 +1050,7 @@ namespace Assets.Scripts.GameFrame.GameUI.GameHall
 
         private void mudizhe()
         {
-            playerOn(UIString.mudizheOn, yuyin.chuidezhezhengyan, 2, operateTime15, chuidizhebiyan);
+            playerOn(UIString.mudizheOn, yuyin.chuidezhezhengyan, 2, roleOperateTime, chuidizhebiyan);
             if (GameDataManager.Instance.isCanOperate(RoleData.chuidizhe))
             {
                 setOneButton(chuidi, UIString.buttonmi);

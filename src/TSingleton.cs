@@ -22,39 +22,39 @@ public class TSingleton<T> where T : class, new()
         {
             // The null check is not locked, so two threads reaching it together could each build
             // an instance.
-            if (TSingleton<T>.m_instance == null)
+            if (m_instance == null)
             {
-                TSingleton<T>.CreateInstance();
+                CreateInstance();
             }
-            return TSingleton<T>.m_instance;
+            return m_instance;
         }
     }
 
     public static void CreateInstance()
     {
-        if (TSingleton<T>.m_instance == null)
+        if (m_instance == null)
         {
-            TSingleton<T>.m_instance = new T();
+            m_instance = new T();
             // Init runs only when T derives from TSingleton<T>; a plain class gets a bare new T().
-            if (TSingleton<T>.m_instance is TSingleton<T>)
+            if (m_instance is TSingleton<T>)
             {
-                (TSingleton<T>.m_instance as TSingleton<T>).Init();
+                (m_instance as TSingleton<T>).Init();
             }
         }
     }
 
     public static void DestroyInstance()
     {
-        if (TSingleton<T>.m_instance != null)
+        if (m_instance != null)
         {
             // The field is set back to null even when T is not a TSingleton, so the next Instance
             // builds a fresh object.
-            TSingleton<T> t = TSingleton<T>.m_instance as TSingleton<T>;
+            TSingleton<T> t = m_instance as TSingleton<T>;
             if (t != null)
             {
                 t.UnInit();
             }
-            TSingleton<T>.m_instance = null;
+            m_instance = null;
         }
     }
 

@@ -153,16 +153,22 @@ public class LuckyWheelTests : GameTest
             WaitForTime();
             System.Threading.Thread.Sleep(200);
             DateTime known = GameSetting.CurSureTime;
+            // Served from another thread: a loopback connect may complete at once and read the
+            // reply on the thread that opens the wheel.
+            System.Threading.Tasks.Task serve = System.Threading.Tasks.Task.Run(() =>
+            {
+                for (int i = 0; i < 2; i++)
+                {
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        byte[] reply = Encoding.ASCII.GetBytes("1 no date here");
+                        client.GetStream().Write(reply, 0, reply.Length);
+                    }
+                }
+            });
             Environment.SetEnvironmentVariable("TIME_SERVER", "127.0.0.2");
             Run(Open);
-            for (int i = 0; i < 2; i++)
-            {
-                using (TcpClient client = listener.AcceptTcpClient())
-                {
-                    byte[] reply = Encoding.ASCII.GetBytes("1 no date here");
-                    client.GetStream().Write(reply, 0, reply.Length);
-                }
-            }
+            Assert.True(serve.Wait(5000));
             System.Threading.Thread.Sleep(500);
             Assert.Equal(known, GameSetting.CurSureTime);
             Assert.Equal("剩余50次", Shown(Count));

@@ -63,6 +63,19 @@ public class StandardModeTests : GameTest
         Run("click " + Btn + 2);
     }
 
+    // The first day after a night with deaths: SHERIFF elected, the dead seen, speeches, VOTED out.
+    static void FirstDayAfterDeaths(GamePlayerData sheriff, GamePlayerData voted)
+    {
+        Until(StandardGamePanel.UIString.xuanjingzhangOn);
+        Act(2, sheriff);
+        Until(StandardGamePanel.UIString.buttonokcanku);
+        Run("click " + Game + "PageRoot/Yewanjieguo/ok");
+        Until(StandardGamePanel.UIString.fayan);
+        Act(2);
+        Until(StandardGamePanel.UIString.toupiao);
+        Act(2, voted);
+    }
+
     // Each clip the sound source is given, seen at the start and at the end of every frame.
     class ClipRecorder : MonoBehaviour
     {
@@ -182,14 +195,7 @@ public class StandardModeTests : GameTest
         Until(StandardGamePanel.UIString.yuyanjiaOn);
         Act(2, P(RoleData.langren, 1));
         Run("click " + Game + "PageRoot/GoodPlayerShow/mask");
-        Until(StandardGamePanel.UIString.xuanjingzhangOn);
-        Act(2, P(RoleData.yuyanjia));
-        Until(StandardGamePanel.UIString.buttonokcanku);
-        Run("click " + Game + "PageRoot/Yewanjieguo/ok");
-        Until(StandardGamePanel.UIString.fayan);
-        Act(2);
-        Until(StandardGamePanel.UIString.toupiao);
-        Act(2, P(RoleData.yuyanjia));
+        FirstDayAfterDeaths(P(RoleData.yuyanjia), P(RoleData.yuyanjia));
         Assert.Equal(3, GameDataManager.Instance.LiveGamePlayers.Count);
         Until(StandardGamePanel.UIString.langrenOn);
     }
@@ -235,14 +241,7 @@ public class StandardModeTests : GameTest
         Act(2, P(1001, 1));
         Until(StandardGamePanel.UIString.nvwuOn);
         Act(2, P(RoleData.lieren));
-        Until(StandardGamePanel.UIString.xuanjingzhangOn);
-        Act(2, P(RoleData.langren));
-        Until(StandardGamePanel.UIString.buttonokcanku);
-        Run("click " + Game + "PageRoot/Yewanjieguo/ok");
-        Until(StandardGamePanel.UIString.fayan);
-        Act(2);
-        Until(StandardGamePanel.UIString.toupiao);
-        Act(2, lover);
+        FirstDayAfterDeaths(P(RoleData.langren), lover);
         Assert.True(seer.IsDead);
         Assert.Equal(StandardGamePanel.UIString.yiyan, Shown(Game + "BackGround/title"));
     }

@@ -88,7 +88,6 @@ public class DownLoadTool
                 System.Net.Sockets.NetworkStream objStream = objClient.GetStream();
                 //将服务器返回值读取到缓冲区中，并返回返回值的字节数
                 length = objStream.Read(bytes, 0, bytes.Length);
-                objClient.Close();
 
                 char[] charArray = new char[1] { ' ' };
 
